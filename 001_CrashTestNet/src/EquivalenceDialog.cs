@@ -1,0 +1,124 @@
+using System;
+using System.Windows.Forms;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Reflection;
+
+namespace CrashTest.Net
+{
+	internal partial class EquivalenceDialog : WeifenLuo.WinFormsUI.Docking.DockContent
+	{
+        private Test test = Test.Instance;
+		
+		public EquivalenceDialog()
+		{
+			InitializeComponent();
+            foreach (var ec in test.Data.EquivalenceClasses)
+                lv_class.Items.Add(ec.Type == null ? "Default" : ec.Type.ToString());
+		}
+
+        void lv_class_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            Test test = Test.Instance;
+            if (lv_class.SelectedItems.Count > 0)
+            {
+                lv_classvalues.Items.Clear();
+                var text = lv_class.SelectedItems[0].Text;
+                Type generic = typeof(EquivalenceClass<>).MakeGenericType(new Type[] { Type.GetType(text) });
+                Type genericPredicate = typeof(Predicate<>).MakeGenericType(new Type[] { generic });
+                // The lookup compares the list text with Type.FullName, so the text added in the
+                // constructor must equal the type's full name.
+                var tmp = test.Data.EquivalenceClasses.Find(equi => equi.Type.FullName == lv_class.SelectedItems[0].Text);
+                if (tmp != null)
+                {
+                    foreach (var z in tmp.Values)
+                    {
+                        var lvi = new ListViewItem(z.ToString());
+                        // Values shown as "null" or "new" are drawn in blue to set them apart from
+                        // literal values.
+                        if (lvi.Text == "null" || lvi.Text == "new")
+                            lvi.ForeColor = Color.Blue;
+                        lv_classvalues.Items.Add(lvi);
+                    }
+                }
+            }
+        }
+
+		void btn_additem_Click(object sender, EventArgs e)
+		{
+			if(lv_class.SelectedItems.Count == 0)
+            {
+                ShowMessageBox("NoEquiClassSelected");
+                return;
+			}
+
+			// A name that does not resolve to a type ends the add without a message.
+			Type type = Type.GetType(lv_class.SelectedItems[0].Text);
+            if (type == null)
+                return;
+			Type generic = typeof(EquiClassInput<>).MakeGenericType(new Type[] { type });
+			
+			try
+			{
+                // The input form is created and its Value read through reflection because its
+                // element type is only known at run time.
+                Form eq = (Form)Activator.CreateInstance(generic);
+				if(eq.ShowDialog() == DialogResult.OK)
+				{
+                    Type resultE = eq.GetType();
+                    var result = resultE.GetProperty("Value").GetValue(eq, null);
+                    var z = test.Data.EquivalenceClasses.Find(equi => equi.Type.FullName == lv_class.SelectedItems[0].Text);
+                    if (z != null)
+                    {
+                        z.Values.Add(result);
+                        z.Sort();
+                    }
+                    // Each change is saved at once, then the value list is rebuilt by re-running
+                    // the selection handler, which ignores its arguments.
+                    EquivalenceClass<object>.SaveEquivalenceClasses(test.Data.EquivalenceClasses);
+                    lv_class_SelectedIndexChanged(null, null);
+				}
+			}
+			catch(Exception ex)
+			{
+				// Failures here are only logged; the user sees no message.
+				Logger.Error(ex.Message);
+			}
+		}
+
+        private static void ShowMessageBox(string keyWord)
+        {
+            string message = Properties.Resources.ResourceManager.GetString(keyWord);
+            MessageBox.Show(message, "CrashTest.Net");
+        }
+
+        void btn_profile_Click(object sender, EventArgs e)
+        {
+            EquivalenceClass<object>.SaveEquivalenceClasses(test.Data.EquivalenceClasses);
+            ShowMessageBox("ProfilNotImplemented");
+        }
+
+		void btn_deleteItem_Click(object sender, EventArgs e)
+		{
+            if(lv_classvalues.SelectedItems.Count == 0)
+            {
+                ShowMessageBox("NoTestValueSelected");
+                return;
+            }
+
+            var z = test.Data.EquivalenceClasses.Find(equi => equi.Type.FullName == lv_class.SelectedItems[0].Text);
+            if (z != null)
+            {
+                foreach (ListViewItem lvi in lv_classvalues.SelectedItems)
+                {
+                    // Remove matches by equality, so the list text is first converted back to the
+                    // class's type and must round-trip to the stored value.
+                    object result = Convert.ChangeType(lvi.Text, z.Type);
+                    z.Values.Remove(result);
+                }
+            }
+            EquivalenceClass<object>.SaveEquivalenceClasses(test.Data.EquivalenceClasses);
+            lv_class_SelectedIndexChanged(null, null);
+		}
+	}
+}

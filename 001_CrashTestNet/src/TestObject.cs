@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace CrashTest.Net
+{
+    /// <summary>
+    /// One node of the test tree; which of the Is flags is set tells whether it wraps an assembly,
+    /// type, constructor or method.
+    /// </summary>
+    [Serializable]
+	public class TestObject : IDisposable
+	{
+		private System.Reflection.Assembly assembly;
+		private System.Type type;
+		private System.Reflection.MethodInfo methodInfo;
+		private System.Reflection.ConstructorInfo constructorInfo;
+
+        //Constructors
+		public TestObject()
+		{
+			Types = new List<TestObject>();
+			Constructors = new List<TestObject>();
+			Methods = new List<TestObject>();
+			IsInTest = false;
+		}
+		
+        //Properties
+        public bool IsAssembly { get; private set; }
+        
+        public bool IsType { get; private set; }
+
+		public bool IsConstructor { get; private set; }
+
+		public bool IsMethod { get; private set; }
+
+		public bool IsInTest { get; set; }
+
+		public List<TestObject> Types { get; set; }
+
+		public List<TestObject> Constructors { get; set; }
+
+		public List<TestObject> Methods { get; set; }
+
+		public TestObject AssemblyObject { get; set; }
+
+		public TestObject TypeObject { get; set; }
+
+		public System.Reflection.Assembly Assembly
+		{
+			get { return assembly; }
+			set
+			{
+				assembly = value;
+				// Assigning null clears the value but leaves IsAssembly unchanged, so the flag
+				// stays set once true; the other setters follow the same rule.
+				if (value == null)
+					return;
+				IsAssembly = true;
+			}
+		}
+
+		public System.Type Type
+		{
+			get { return type; }
+			set
+			{
+				type = value;
+				if (value == null)
+					return;
+				IsType = true;
+			}
+		}
+
+		public System.Type OriginalType { get; set; }
+
+		public System.Reflection.MethodInfo MethodInfo
+		{
+			get { return methodInfo; }
+			set
+			{
+				methodInfo = value;
+				if (value == null)
+					return;
+				IsMethod = true;
+			}
+		}
+
+		public System.Reflection.ConstructorInfo ConstructorInfo
+		{
+			get { return constructorInfo; }
+			set
+			{
+				constructorInfo = value;
+				if (value == null)
+					return;
+				IsConstructor = true;
+			}
+		}
+        
+		public override bool Equals(object obj)
+		{
+			bool tef = true;
+
+			TestObject o = obj as TestObject;
+			// A non-TestObject argument is compared with an empty instance, so it equals only an
+			// instance whose fields are all unset.
+			if (o == null)
+				o = new TestObject();
+
+			tef &= this.IsAssembly == o.IsAssembly;
+			tef &= this.Assembly == o.Assembly;
+			tef &= this.IsType == o.IsType;
+			tef &= this.Type == o.Type;
+			tef &= this.IsMethod == o.IsMethod;
+			tef &= this.MethodInfo == o.MethodInfo;
+			tef &= this.IsConstructor == o.IsConstructor;
+			tef &= this.ConstructorInfo == o.ConstructorInfo;
+			tef &= this.IsInTest == o.IsInTest;
+			tef &= this.OriginalType == o.OriginalType;
+			return tef;
+		}
+
+		public override int GetHashCode()
+		{
+            // Hash stays reference-based although Equals compares fields, so equal instances may
+            // hash differently in sets and dictionaries.
+            return base.GetHashCode();
+		}
+
+        public void Dispose()
+        {
+			// Drops every reference so the reflected assembly and its members are no longer held
+			// by this object.
+			this.TypeObject = null;
+			this.AssemblyObject = null;
+			this.Methods = null;
+			this.Constructors = null;
+			this.Types = null;
+			this.assembly = null;
+			this.type = null;
+			this.OriginalType = null;
+			this.methodInfo = null;
+			this.constructorInfo = null;
+        }
+    }
+}
