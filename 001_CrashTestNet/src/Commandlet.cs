@@ -37,7 +37,7 @@ namespace CrashTest.Net
                 var appData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                 logFilePath = Path.Combine(appData, @"CrashTest.Net/Logs/log.html");
 
-                ConfigurationManager.AppSettings.Set("LogFile", logFilePath);
+                AppDomain.CurrentDomain.SetData("LogFile", logFilePath);
             }
 
             Interface ct = new Interface();

@@ -9,13 +9,8 @@ namespace CrashTest.Net
     /// <summary>
     /// Bietet öffentliche Methoden der CrashTest.Net-Testbibliotheks-API
     /// </summary>
-    public static class Interface
+    public partial class Interface
     {
-        /// <summary>
-        /// number is the index of the instance wanted, from 0 up to EquivalenceClassSize.
-        /// </summary>
-        public delegate T CreateEquivalenceClassInstance<T>(int number);
-
         /// <summary>
         /// Erlaubt externen Schnittstellen das Startern eines Tests.
         /// - Angabe des zu testenden Typs mit Vernachlässigung möglicher generischer Parameter

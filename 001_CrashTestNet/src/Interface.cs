@@ -5,7 +5,7 @@ using System.Reflection;
 
 namespace CrashTest.Net
 {
-    public class Interface
+    public partial class Interface
     {
         public delegate EquivalenceClassType CreateEquivalenceClassInstance<EquivalenceClassType>();
 

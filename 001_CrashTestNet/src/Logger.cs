@@ -355,16 +355,11 @@ namespace CrashTest.Net
         private static string GetLogFileName()
         {
             // Create the default log file name if non is available
-            // from the configuration file.
-            if (ConfigurationManager.AppSettings.Get("LogFile") == null)
-            {
-                // Set changes only the in-memory settings, not the config file. The default name
-                // is relative to the current directory.
-                ConfigurationManager.AppSettings.Set("LogFile", "log.html");
-            }
-
-            // Try to get the log file name from the configuration file
-            string logFileName = ConfigurationManager.AppSettings.Get("LogFile");
+            // from the configuration file. Main and Commandlet keep the path they choose in the
+            // domain's data, since Mono's AppSettings are read-only; that choice wins. The
+            // default name is relative to the current directory.
+            string logFileName = (string)AppDomain.CurrentDomain.GetData("LogFile")
+                ?? ConfigurationManager.AppSettings.Get("LogFile") ?? "log.html";
 
             // Just in case, do a if on the log filename, but at this point, the filename should
             // never be null.

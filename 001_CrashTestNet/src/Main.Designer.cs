@@ -294,6 +294,7 @@ namespace CrashTest.Net
             resources.ApplyResources(this.m_dockPanel, "m_dockPanel");
             this.m_dockPanel.DocumentStyle = WeifenLuo.WinFormsUI.Docking.DocumentStyle.DockingWindow;
             this.m_dockPanel.Name = "m_dockPanel";
+            this.m_dockPanel.Theme = new DockPanelTheme.PlainTheme();
             // 
             // Main
             // 

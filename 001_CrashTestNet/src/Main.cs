@@ -53,7 +53,7 @@ namespace CrashTest.Net
                 String sLogPath = Path.Combine(sAppData, @"CrashTest.Net\Logs\log.html");
                 // The log path is set before InitializeComponent and before the first Logger call
                 // below.
-                ConfigurationManager.AppSettings.Set("LogFile", sLogPath);
+                AppDomain.CurrentDomain.SetData("LogFile", sLogPath);
 
                 InitializeComponent();
                 // Must be assigned before Main_Load calls LoadLayout, which passes it to

@@ -918,6 +918,7 @@ namespace CrashTest.Net
             this.chk_static.Name = "chk_static";
             this.hp_help.SetShowHelp(this.chk_static, (bool)resources.GetObject("chk_static.ShowHelp"));
             this.chk_static.UseVisualStyleBackColor = true;
+            this.chk_static.CheckedChanged += new EventHandler(this.chk_static_CheckedChanged);
             // 
             // ctx_ctor
             // 

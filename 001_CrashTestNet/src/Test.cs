@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
-using CrashTest.Net.Sandbox;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Threading;
@@ -158,7 +157,8 @@ namespace CrashTest.Net
             this.IPCServerChannelPort = @"SandboxInterface+" + System.Guid.NewGuid().ToString();
             // Channel names carry a fresh GUID, so several tool instances on one machine never
             // collide on the IPC port name.
-            ChannelServices.UnregisterChannel(serverChannel);
+            if (serverChannel != null)
+                ChannelServices.UnregisterChannel(serverChannel);
             serverChannel = new IpcServerChannel(IPCServerChannelPort);
             ChannelServices.RegisterChannel(serverChannel, false);
 
@@ -229,9 +229,52 @@ namespace CrashTest.Net
 
         public void OnTestComplete()
         {
-            if (TestCompleteEvent != null)
-                this.TestCompleteEvent(this, EventArgs.Empty);
+            EventHandler handler = TestCompleteEvent;
+            if (handler == null)
+                return;
+            // A caller of Interface.StartTest gets the event on its own context.
+            if (SynchronizationContext != null)
+                SynchronizationContext.Post(state => handler(this, EventArgs.Empty), null);
+            else
+                handler(this, EventArgs.Empty);
         }
+
+        /// <summary>
+        /// Context that TestComplete is posted to; null raises it on the thread that ends the run.
+        /// </summary>
+        public SynchronizationContext SynchronizationContext { get; set; }
+
+        /// <summary>
+        /// Upper bound for the values taken from each equivalence class; 0 or less keeps all.
+        /// </summary>
+        public static int EquivalenceClassSize { get; set; }
+
+        /// <summary>
+        /// Equivalence classes given through Interface.StartTest. Setting them replaces the stored
+        /// classes that the equivalence panel edits and the sandboxes read, each cut to
+        /// EquivalenceClassSize values.
+        /// </summary>
+        public static IList<IEquivalenceClass> EquivalenceClassObjects
+        {
+            get
+            {
+                return equivalenceClassObjects;
+            }
+            set
+            {
+                equivalenceClassObjects = value;
+                if (value == null)
+                    return;
+                foreach (IEquivalenceClass equivalenceClass in value)
+                {
+                    while (EquivalenceClassSize > 0 && equivalenceClass.Values.Count > EquivalenceClassSize)
+                        equivalenceClass.Values.RemoveAt(equivalenceClass.Values.Count - 1);
+                }
+                Instance.Data.EquivalenceClasses = new List<IEquivalenceClass>(value);
+                EquivalenceClass<object>.SaveEquivalenceClasses(Instance.Data.EquivalenceClasses);
+            }
+        }
+        private static IList<IEquivalenceClass> equivalenceClassObjects;
 
         public event EventHandler NewTestResult
         {
@@ -647,7 +690,11 @@ namespace CrashTest.Net
                     {
                         // Assemblies are re-added through AddAssembly, so the self-test and
                         // duplicate checks apply to loaded settings as well.
-                        Instance.AddAssembly(Path.Combine(directory, assemblyItem.AssemblyLocation));
+                        string file = Path.Combine(directory, assemblyItem.AssemblyLocation);
+                        Instance.AddAssembly(file);
+                        // The sandboxes resolve the tested assemblies through this list.
+                        if (!Main.Instance.LoadedAssemblies.Contains(file))
+                            Main.Instance.LoadedAssemblies.Add(file);
                     }
 
                     var testObjectQuery = from a in Data.Assembly
@@ -878,6 +925,18 @@ namespace CrashTest.Net
 
             UtilityTestMethods.AbortTesting = false;
             this.thread.Start();
+        }
+
+        /// <summary>
+        /// Starts a run as StartTest() does. Returns false, and starts nothing, while a run is
+        /// going or when no test object is selected.
+        /// </summary>
+        public bool StartTest(Thread startThread)
+        {
+            if ((thread != null && thread.IsAlive) || !TestObjects.Exists(t => t.IsInTest))
+                return false;
+            StartTest();
+            return true;
         }
 
         public void WaitForFinishingTest()

@@ -109,7 +109,8 @@ namespace CrashTest.Net.Sandbox
             RemotingConfiguration.RegisterWellKnownClientType(typeof(SandboxInterface), "ipc://" + args[0] + "/SandboxInterface");
 
             // Get Sandboxinterface
-            SandboxInterface sandboxController = new SandboxInterface();
+            // Activator gives the proxy; under Mono a new SandboxInterface() here stays local.
+            SandboxInterface sandboxController = (SandboxInterface)Activator.GetObject(typeof(SandboxInterface), "ipc://" + args[0] + "/SandboxInterface");
             serverSB = sandboxController.GetSandBox(args[1]);
 
             Sandbox sandbox = new Sandbox(serverSB);

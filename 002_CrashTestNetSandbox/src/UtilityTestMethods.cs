@@ -9,9 +9,8 @@ namespace CrashTest.Net.Sandbox
     using System.Security.Permissions;
     using System.Security.Policy;
     using System.Text;
-    using CrashTest.Net.BaseClass;
     using CrashTest.Net.Utils;
-    using CrashTest.Net.Utils.SandboxInterface;
+    using static CrashTest.Net.Utils.SandboxInterface;
 
     internal static class UtilityTestMethods
     {
@@ -674,19 +673,19 @@ namespace CrashTest.Net.Sandbox
                 // Final.
                 if (declaringType.IsNotPublic)
                 {
-                    tr.Access = AccessModifier.Private;
+                    tr.Access = AccessModifier.PRIVATE;
                 }
                 else if (declaringType.IsNestedFamily)
                 {
-                    tr.Access = AccessModifier.Protected;
+                    tr.Access = AccessModifier.PROTECTED;
                 }
                 else if (declaringType.IsSealed)
                 {
-                    tr.Access = AccessModifier.Final;
+                    tr.Access = AccessModifier.SEALED;
                 }
                 else
                 {
-                    tr.Access = AccessModifier.Public | AccessModifier.Protected | AccessModifier.Private;
+                    tr.Access = AccessModifier.PUBLIC | AccessModifier.PROTECTED | AccessModifier.PRIVATE;
                 }
             }
             else if (tr.IsMethodResult)
@@ -694,20 +693,20 @@ namespace CrashTest.Net.Sandbox
                 MethodInfo method = testObject.MethodInfo;
                 if (method.IsPrivate)
                 {
-                    tr.Access = AccessModifier.Private;
+                    tr.Access = AccessModifier.PRIVATE;
                 }
                 else if (method.IsFamily)
                 {
-                    tr.Access = AccessModifier.Protected;
+                    tr.Access = AccessModifier.PROTECTED;
                 }
                 else
                 {
-                    tr.Access = AccessModifier.Public | AccessModifier.Protected | AccessModifier.Private;
+                    tr.Access = AccessModifier.PUBLIC | AccessModifier.PROTECTED | AccessModifier.PRIVATE;
                 }
 
                 if (method.IsVirtual)
                 {
-                    tr.Access |= AccessModifier.Virtual;
+                    tr.Access |= AccessModifier.VIRTUAL;
                 }
             }
 

@@ -54,6 +54,13 @@ namespace CrashTest.Net.Utils
                 SandboxInterface.AddFinalTestResult(testResult);
             }
 
+            // Called by the sandbox process through its proxy, so the message reaches this
+            // process's log.
+            public void LogForUser(string message) { SandboxInterface.LogForUser(message); }
+            public void LogForDebug(string message) { SandboxInterface.LogForDebug(message); }
+            public void Warn(string message) { SandboxInterface.Warn(message); }
+            public void Error(string message) { SandboxInterface.Error(message); }
+
             internal SandBox(TestObject typeObject, StringCollection loadedAssemblies)
             {
                 this.loadedAssemblies = loadedAssemblies;
