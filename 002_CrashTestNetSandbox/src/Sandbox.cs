@@ -113,8 +113,19 @@ namespace CrashTest.Net.Sandbox
         {
             try
             {
-                // The cleanup delegate runs even on asynchronous exceptions such as thread aborts.
-                System.Runtime.CompilerServices.RuntimeHelpers.ExecuteCodeWithGuaranteedCleanup(TryMethod, CleanupMethod, this);
+                // The cleanup runs even on asynchronous exceptions such as thread aborts. Mono's
+                // RuntimeHelpers.ExecuteCodeWithGuaranteedCleanup runs neither delegate, so the
+                // same order is kept with finally.
+                bool exceptionThrown = true;
+                try
+                {
+                    TryMethod(this);
+                    exceptionThrown = false;
+                }
+                finally
+                {
+                    CleanupMethod(this, exceptionThrown);
+                }
             }
             catch (Exception e)
             {

@@ -15,15 +15,18 @@ namespace Aga.Controls.Tree
         internal static readonly object SyncRoot = new object();
 
         private readonly NodeCollection nodes;
-        internal Node Owner;
-        internal TreeModel Model;
         private string text;
         private Image image;
         private CheckState checkState;
+        internal Node Owner;
+        internal TreeModel Model;
 
         public Node()
+
         {
+
             nodes = new NodeCollection(this);
+
         }
 
         public Node(string text)
@@ -35,21 +38,13 @@ namespace Aga.Controls.Tree
         public string Text
         {
             get { return text; }
-            set
-            {
-                text = value;
-                NotifyChanged(false);
-            }
+            set { text = value; NotifyChanged(false); }
         }
 
         public Image Image
         {
             get { return image; }
-            set
-            {
-                image = value;
-                NotifyChanged(false);
-            }
+            set { image = value; NotifyChanged(false); }
         }
 
         public object Tag { get; set; }
@@ -57,40 +52,23 @@ namespace Aga.Controls.Tree
         public virtual CheckState CheckState
         {
             get { return checkState; }
-            set
-            {
-                checkState = value;
-                NotifyChanged(false);
-            }
+            set { checkState = value; NotifyChanged(false); }
         }
 
-        public NodeCollection Nodes
-        {
-            get { return nodes; }
-        }
+        public NodeCollection Nodes => nodes;
 
         // Top-level nodes have no parent: their owner is the model's hidden root.
-        public Node Parent
-        {
-            get { return Owner == null || Owner.Model != null ? null : Owner; }
-        }
+        public Node Parent => Owner == null || Owner.Model != null ? null : Owner;
 
-        public override string ToString()
-        {
-            return text ?? base.ToString();
-        }
+        public override string ToString() => text ?? base.ToString();
 
         internal void NotifyChanged(bool structure)
         {
             Node top = this;
             while (top.Owner != null)
-            {
                 top = top.Owner;
-            }
             if (top.Model != null)
-            {
                 top.Model.OnChanged(structure);
-            }
         }
     }
 
@@ -100,38 +78,32 @@ namespace Aga.Controls.Tree
         private readonly List<Node> items = new List<Node>();
 
         internal NodeCollection(Node owner)
+
         {
+
             this.owner = owner;
+
         }
 
         public int Count
         {
-            get { lock (Node.SyncRoot) { return items.Count; } }
+            get { lock (Node.SyncRoot) return items.Count; }
         }
 
         public Node this[int index]
         {
-            get { lock (Node.SyncRoot) { return items[index]; } }
+            get { lock (Node.SyncRoot) return items[index]; }
         }
 
         public void Add(Node node)
         {
-            Insert(Count, node);
-        }
-
-        public void Insert(int index, Node node)
-        {
             if (node == null)
-            {
                 throw new ArgumentNullException("node");
-            }
             if (node.Owner != null)
-            {
                 node.Owner.Nodes.Remove(node);
-            }
             lock (Node.SyncRoot)
             {
-                items.Insert(Math.Min(index, items.Count), node);
+                items.Add(node);
                 node.Owner = owner;
             }
             owner.NotifyChanged(true);
@@ -139,25 +111,14 @@ namespace Aga.Controls.Tree
 
         public bool Remove(Node node)
         {
-            bool removed;
             lock (Node.SyncRoot)
             {
-                removed = items.Remove(node);
-                if (removed)
-                {
-                    node.Owner = null;
-                }
+                if (!items.Remove(node))
+                    return false;
+                node.Owner = null;
             }
-            if (removed)
-            {
-                owner.NotifyChanged(true);
-            }
-            return removed;
-        }
-
-        public void RemoveAt(int index)
-        {
-            Remove(this[index]);
+            owner.NotifyChanged(true);
+            return true;
         }
 
         public void Clear()
@@ -165,9 +126,7 @@ namespace Aga.Controls.Tree
             lock (Node.SyncRoot)
             {
                 foreach (Node node in items)
-                {
                     node.Owner = null;
-                }
                 items.Clear();
             }
             owner.NotifyChanged(true);
@@ -175,24 +134,16 @@ namespace Aga.Controls.Tree
 
         public bool Contains(Node node)
         {
-            lock (Node.SyncRoot) { return items.Contains(node); }
+            lock (Node.SyncRoot) return items.Contains(node);
         }
 
-        public int IndexOf(Node node)
-        {
-            lock (Node.SyncRoot) { return items.IndexOf(node); }
-        }
-
-        // Enumerates a copy, so another thread may change the list meanwhile.
+        // A copy: enumerating it is safe while another thread changes the list.
         public Node[] ToArray()
         {
-            lock (Node.SyncRoot) { return items.ToArray(); }
+            lock (Node.SyncRoot) return items.ToArray();
         }
 
-        public IEnumerator<Node> GetEnumerator()
-        {
-            return ((IEnumerable<Node>)ToArray()).GetEnumerator();
-        }
+        public IEnumerator<Node> GetEnumerator() => ((IEnumerable<Node>)ToArray()).GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator()
         {
@@ -205,28 +156,26 @@ namespace Aga.Controls.Tree
         private readonly Node root = new Node();
 
         public TreeModel()
+
         {
+
             root.Model = this;
+
         }
 
-        public NodeCollection Nodes
-        {
-            get { return root.Nodes; }
-        }
+        public NodeCollection Nodes => root.Nodes;
 
-        // Raised (on the changing thread) when nodes are added, removed or cleared.
+        // Raised on the changing thread when nodes are added, removed or cleared.
         public event EventHandler StructureChanged;
 
-        // Raised (on the changing thread) when a node's text, image or check state changes.
+        // Raised on the changing thread when a node's text, image or check state changes.
         public event EventHandler NodesChanged;
 
         internal void OnChanged(bool structure)
         {
             EventHandler handler = structure ? StructureChanged : NodesChanged;
             if (handler != null)
-            {
                 handler(this, EventArgs.Empty);
-            }
         }
     }
 
@@ -239,35 +188,15 @@ namespace Aga.Controls.Tree
         {
             List<object> list = new List<object>();
             for (Node n = lastNode as Node; n != null; n = n.Parent)
-            {
                 list.Insert(0, n);
-            }
             if (list.Count == 0 && lastNode != null)
-            {
                 list.Add(lastNode);
-            }
             path = list.ToArray();
         }
 
-        public object[] FullPath
-        {
-            get { return (object[])path.Clone(); }
-        }
+        public object[] FullPath => (object[])path.Clone();
 
-        public object FirstNode
-        {
-            get { return path.Length > 0 ? path[0] : null; }
-        }
-
-        public object LastNode
-        {
-            get { return path.Length > 0 ? path[path.Length - 1] : null; }
-        }
-
-        public bool IsEmpty()
-        {
-            return path.Length == 0;
-        }
+        public object LastNode => path.Length > 0 ? path[path.Length - 1] : null;
     }
 
     public class TreePathEventArgs : EventArgs

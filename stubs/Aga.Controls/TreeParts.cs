@@ -26,153 +26,108 @@ namespace Aga.Controls.Tree
     {
         private string header = string.Empty;
         private int width = 100;
-        private SortOrder sortOrder = SortOrder.None;
-
+        private SortOrder sortOrder;
         internal TreeViewAdv Owner;
-
-        public TreeColumn()
-        {
-        }
-
-        public TreeColumn(string header, int width)
-        {
-            this.header = header;
-            this.width = width;
-        }
 
         public string Name { get; set; }
 
         public string TooltipText { get; set; }
 
+        // Header and Width are also set by ComponentResourceManager.ApplyResources.
         public string Header
         {
             get { return header; }
-            set
-            {
-                header = value ?? string.Empty;
-                Changed();
-            }
+            set { header = value ?? string.Empty; Changed(); }
         }
 
         public int Width
         {
             get { return width; }
-            set
-            {
-                width = Math.Max(0, value);
-                Changed();
-            }
+            set { width = Math.Max(0, value); Changed(); }
         }
 
         public SortOrder SortOrder
         {
             get { return sortOrder; }
-            set
-            {
-                sortOrder = value;
-                Changed();
-            }
+            set { sortOrder = value; Changed(); }
         }
 
-        public override string ToString()
-        {
-            return header;
-        }
+        public override string ToString() => header;
 
         private void Changed()
         {
             if (Owner != null)
-            {
                 Owner.RequestRefresh(true);
-            }
         }
     }
 
-    public class TreeColumnCollection : Collection<TreeColumn>
+    // A collection whose items know the tree they belong to; any change relays the tree out.
+    public abstract class TreeItemCollection<T> : Collection<T>
     {
         private readonly TreeViewAdv owner;
 
+        internal TreeItemCollection(TreeViewAdv owner)
+
+        {
+
+            this.owner = owner;
+
+        }
+
+        internal abstract void SetOwner(T item, TreeViewAdv tree);
+
+        protected override void InsertItem(int index, T item)
+        {
+            base.InsertItem(index, item);
+            SetOwner(item, owner);
+            owner.RequestRefresh(true);
+        }
+
+        protected override void SetItem(int index, T item)
+        {
+            SetOwner(this[index], null);
+            base.SetItem(index, item);
+            SetOwner(item, owner);
+            owner.RequestRefresh(true);
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            SetOwner(this[index], null);
+            base.RemoveItem(index);
+            owner.RequestRefresh(true);
+        }
+
+        protected override void ClearItems()
+        {
+            foreach (T item in this)
+                SetOwner(item, null);
+            base.ClearItems();
+            owner.RequestRefresh(true);
+        }
+    }
+
+    public class TreeColumnCollection : TreeItemCollection<TreeColumn>
+    {
         internal TreeColumnCollection(TreeViewAdv owner)
+            : base(owner)
         {
-            this.owner = owner;
         }
 
-        protected override void InsertItem(int index, TreeColumn item)
-        {
-            base.InsertItem(index, item);
-            item.Owner = owner;
-            owner.RequestRefresh(true);
-        }
-
-        protected override void SetItem(int index, TreeColumn item)
-        {
-            this[index].Owner = null;
-            base.SetItem(index, item);
-            item.Owner = owner;
-            owner.RequestRefresh(true);
-        }
-
-        protected override void RemoveItem(int index)
-        {
-            this[index].Owner = null;
-            base.RemoveItem(index);
-            owner.RequestRefresh(true);
-        }
-
-        protected override void ClearItems()
-        {
-            foreach (TreeColumn column in this)
-            {
-                column.Owner = null;
-            }
-            base.ClearItems();
-            owner.RequestRefresh(true);
-        }
+        internal override void SetOwner(TreeColumn item, TreeViewAdv tree) => item.Owner = tree;
     }
 
-    public class NodeControlCollection : Collection<NodeControl>
+    public class NodeControlCollection : TreeItemCollection<NodeControl>
     {
-        private readonly TreeViewAdv owner;
-
         internal NodeControlCollection(TreeViewAdv owner)
+            : base(owner)
         {
-            this.owner = owner;
         }
 
-        protected override void InsertItem(int index, NodeControl item)
-        {
-            base.InsertItem(index, item);
-            item.Parent = owner;
-            owner.RequestRefresh(true);
-        }
-
-        protected override void SetItem(int index, NodeControl item)
-        {
-            this[index].Parent = null;
-            base.SetItem(index, item);
-            item.Parent = owner;
-            owner.RequestRefresh(true);
-        }
-
-        protected override void RemoveItem(int index)
-        {
-            this[index].Parent = null;
-            base.RemoveItem(index);
-            owner.RequestRefresh(true);
-        }
-
-        protected override void ClearItems()
-        {
-            foreach (NodeControl control in this)
-            {
-                control.Parent = null;
-            }
-            base.ClearItems();
-            owner.RequestRefresh(true);
-        }
+        internal override void SetOwner(NodeControl item, TreeViewAdv tree) => item.Parent = tree;
     }
 
-    // A row of the view. Tag is the model node (null for Root); Children are built from the model
+    // A row of the view. Tag is the model node (null for Root). Children are built from the model
     // on each read, so they are current on any thread.
     public class TreeNodeAdv
     {
@@ -188,7 +143,7 @@ namespace Aga.Controls.Tree
 
         public object Tag { get; private set; }
 
-        // Depth below the root (0 for top-level rows); set when the view lays out its rows.
+        // Depth below the root (0 for top-level rows), set when the view lays out its rows.
         public int Level { get; internal set; }
 
         public ReadOnlyCollection<TreeNodeAdv> Children
@@ -196,41 +151,19 @@ namespace Aga.Controls.Tree
             get
             {
                 Node node = Tag as Node;
-                NodeCollection source = node != null ? node.Nodes
-                    : (Tree.Model != null ? Tree.Model.Nodes : null);
+                TreeModel model = Tree.Model;
+                NodeCollection source = node != null ? node.Nodes : (model != null ? model.Nodes : null);
                 List<TreeNodeAdv> list = new List<TreeNodeAdv>();
                 if (source != null)
                 {
                     foreach (Node child in source)
-                    {
                         list.Add(Tree.GetTreeNode(child));
-                    }
                 }
                 return list.AsReadOnly();
             }
         }
 
-        public TreeNodeAdv Parent
-        {
-            get
-            {
-                Node node = Tag as Node;
-                if (node == null)
-                {
-                    return null;
-                }
-                return node.Parent != null ? Tree.GetTreeNode(node.Parent) : Tree.Root;
-            }
-        }
-
-        public bool IsLeaf
-        {
-            get
-            {
-                Node node = Tag as Node;
-                return node != null && node.Nodes.Count == 0;
-            }
-        }
+        public bool IsLeaf => Tag != null && ((Node)Tag).Nodes.Count == 0;
 
         public bool IsExpanded
         {
@@ -238,33 +171,18 @@ namespace Aga.Controls.Tree
             set
             {
                 Tree.ExpandRequests++;
-                if (isExpanded != value)
-                {
-                    isExpanded = value;
-                    Tree.RequestRefresh(true);
-                }
+                if (isExpanded == value)
+                    return;
+                isExpanded = value;
+                Tree.RequestRefresh(true);
             }
         }
 
-        public bool IsSelected
-        {
-            get { return Tree.SelectedNodes.Contains(this); }
-        }
+        public void Expand() => IsExpanded = true;
 
-        public void Expand()
-        {
-            IsExpanded = true;
-        }
+        public void Collapse() => IsExpanded = false;
 
-        public void Collapse()
-        {
-            IsExpanded = false;
-        }
-
-        public override string ToString()
-        {
-            return Tag != null ? Tag.ToString() : "Root";
-        }
+        public override string ToString() => Tag != null ? Tag.ToString() : "Root";
     }
 
     public class TreeNodeAdvMouseEventArgs : MouseEventArgs
@@ -277,7 +195,7 @@ namespace Aga.Controls.Tree
 
         public TreeNodeAdv Node { get; private set; }
 
-        // Set by a handler to stop the default action (double-click toggles the node).
+        // Set by a handler to stop the default action (a double-click toggles the node).
         public bool Handled { get; set; }
     }
 }

@@ -32,15 +32,10 @@ namespace DockPanelTheme
         /// <summary>The part of r that a window docked to side d would take (1/div of it).</summary>
         internal static Rectangle Part(Rectangle r, DockStyle d, int div)
         {
-            switch (d)
-            {
-                case DockStyle.Left: return new Rectangle(r.X, r.Y, r.Width / div, r.Height);
-                case DockStyle.Right: return new Rectangle(r.Right - r.Width / div, r.Y, r.Width / div, r.Height);
-                case DockStyle.Top: return new Rectangle(r.X, r.Y, r.Width, r.Height / div);
-                case DockStyle.Bottom: return new Rectangle(r.X, r.Bottom - r.Height / div, r.Width, r.Height / div);
-                case DockStyle.Fill: return r;
-                default: return Rectangle.Empty;
-            }
+            int w = r.Width / div, h = r.Height / div;
+            return d == DockStyle.Left ? new Rectangle(r.X, r.Y, w, r.Height) : d == DockStyle.Right ? new Rectangle(r.Right - w, r.Y, w, r.Height)
+                : d == DockStyle.Top ? new Rectangle(r.X, r.Y, r.Width, h) : d == DockStyle.Bottom ? new Rectangle(r.X, r.Bottom - h, r.Width, h)
+                : d == DockStyle.Fill ? r : Rectangle.Empty;
         }
     }
 
@@ -89,11 +84,8 @@ namespace DockPanelTheme
         }
 
         private bool IsDocument => Appearance == DockPane.AppearanceStyle.Document;
-
         protected override int MeasureHeight() => IsDocument || Tabs.Count > 1 ? Font.Height + 10 : 0;
-
         protected override void EnsureTabVisible(IDockContent content) => Invalidate();
-
         protected override void OnRefreshChanges() { UpdateClose(); Invalidate(); }
 
         private void UpdateClose()
@@ -102,11 +94,9 @@ namespace DockPanelTheme
             if (m_close.Visible != show) m_close.Visible = show;
         }
 
-        protected override void OnLayout(LayoutEventArgs e)
-        {
-            m_close.Location = new Point(ClientSize.Width - m_close.Width - 4, (ClientSize.Height - m_close.Height) / 2 + 1);
-            base.OnLayout(e);
-        }
+        // Buttons are placed on layout and again on paint: under Mono a resize does not always lay out.
+        private void PlaceButton() => m_close.Location = new Point(ClientSize.Width - m_close.Width - 4, (ClientSize.Height - m_close.Height) / 2 + 1);
+        protected override void OnLayout(LayoutEventArgs e) { PlaceButton(); base.OnLayout(e); }
 
         private static string TextOf(Tab tab) => tab.Content.DockHandler.TabText ?? "";
 
@@ -146,6 +136,7 @@ namespace DockPanelTheme
         protected override void OnPaint(PaintEventArgs e)
         {
             UpdateClose();
+            PlaceButton();
             var g = e.Graphics;
             g.Clear(BackColor);
             int edge = IsDocument ? Height - 1 : 0;
@@ -178,7 +169,6 @@ namespace DockPanelTheme
         }
 
         protected override int MeasureHeight() => Font.Height + 8;
-
         protected override void OnRefreshChanges() { UpdateButtons(); Invalidate(); }
 
         private void UpdateButtons()
@@ -191,17 +181,19 @@ namespace DockPanelTheme
             ForeColor = DockPane.IsActivated ? SystemColors.ActiveCaptionText : SystemColors.InactiveCaptionText;
         }
 
-        protected override void OnLayout(LayoutEventArgs e)
+        private void PlaceButtons()
         {
             int x = ClientSize.Width - 2, y = (ClientSize.Height - m_close.Height) / 2;
             foreach (var b in new[] { m_close, m_pin })
                 if (b.Visible) { x -= b.Width + 2; b.Location = new Point(x, y); }
-            base.OnLayout(e);
         }
+
+        protected override void OnLayout(LayoutEventArgs e) { PlaceButtons(); base.OnLayout(e); }
 
         protected override void OnPaint(PaintEventArgs e)
         {
             UpdateButtons();
+            PlaceButtons();
             e.Graphics.Clear(BackColor);
             int buttons = (m_close.Visible ? 18 : 0) + (m_pin.Visible ? 18 : 0);
             var r = new Rectangle(4, 0, Math.Max(0, ClientSize.Width - 8 - buttons), ClientSize.Height);
@@ -300,106 +292,71 @@ namespace DockPanelTheme
         }
     }
 
-    /// <summary>Drop target at an edge of the dock panel, shown while a pane is dragged.</summary>
-    internal sealed class PlainPanelIndicator : Control, DockPanel.IPanelIndicator
-    {
-        private readonly DockStyle m_dock;
-        private DockStyle m_status = DockStyle.None;
+    // Drag docking: DockPanelSuite turns end-user docking off under Mono (DockPanel.AllowEndUserDocking),
+    // so the parts below are only used under .NET Framework; they are kept plain and small.
 
-        public PlainPanelIndicator(DockStyle dock) { m_dock = dock; SetStyle(Plain.Paint, true); Size = new Size(30, 30); }
-
-        public DockStyle Status { get => m_status; set { if (m_status != value) { m_status = value; Invalidate(); } } }
-
-        public DockStyle HitTest(Point pt) => Visible && ClientRectangle.Contains(PointToClient(pt)) ? m_dock : DockStyle.None;
-
-        protected override void OnPaint(PaintEventArgs e) => Plain.DrawTarget(e.Graphics, ClientRectangle, m_dock, m_status == m_dock);
-    }
-
-    /// <summary>Cross of five drop targets over the pane under the mouse while a pane is dragged.</summary>
-    internal sealed class PlainPaneIndicator : Control, DockPanel.IPaneIndicator
+    /// <summary>Drop targets shown while a pane is dragged: one square at a panel edge, or a cross of five over a pane.</summary>
+    internal sealed class PlainIndicator : Control, DockPanel.IPanelIndicator, DockPanel.IPaneIndicator
     {
         private const int Cell = 30;
-        private static readonly DockStyle[] Docks = { DockStyle.Fill, DockStyle.Left, DockStyle.Right, DockStyle.Top, DockStyle.Bottom };
+        private readonly DockStyle[] m_docks;
         private DockStyle m_status = DockStyle.None;
 
-        public PlainPaneIndicator()
+        public PlainIndicator(params DockStyle[] docks)
         {
+            m_docks = docks;
             SetStyle(Plain.Paint, true);
-            Size = new Size(3 * Cell, 3 * Cell);
+            Size = docks.Length == 1 ? new Size(Cell, Cell) : new Size(3 * Cell, 3 * Cell);
             Region = new Region(DisplayingGraphicsPath);
         }
 
-        private static Rectangle CellOf(DockStyle d)
+        private Rectangle CellOf(DockStyle d)
         {
-            switch (d)
-            {
-                case DockStyle.Left: return new Rectangle(0, Cell, Cell, Cell);
-                case DockStyle.Right: return new Rectangle(2 * Cell, Cell, Cell, Cell);
-                case DockStyle.Top: return new Rectangle(Cell, 0, Cell, Cell);
-                case DockStyle.Bottom: return new Rectangle(Cell, 2 * Cell, Cell, Cell);
-                default: return new Rectangle(Cell, Cell, Cell, Cell);
-            }
+            if (m_docks.Length == 1) return new Rectangle(0, 0, Cell, Cell);
+            int x = d == DockStyle.Left ? 0 : d == DockStyle.Right ? 2 : 1, y = d == DockStyle.Top ? 0 : d == DockStyle.Bottom ? 2 : 1;
+            return new Rectangle(x * Cell, y * Cell, Cell, Cell);
         }
 
         public GraphicsPath DisplayingGraphicsPath
         {
-            get
-            {
-                var path = new GraphicsPath();
-                foreach (var d in Docks) path.AddRectangle(CellOf(d));
-                return path;
-            }
+            get { var path = new GraphicsPath(); foreach (var d in m_docks) path.AddRectangle(CellOf(d)); return path; }
         }
 
         public DockStyle Status { get => m_status; set { if (m_status != value) { m_status = value; Invalidate(); } } }
 
         public DockStyle HitTest(Point pt)
         {
-            if (!Visible) return DockStyle.None;
-            var p = PointToClient(pt);
-            foreach (var d in Docks)
-                if (CellOf(d).Contains(p)) return d;
+            foreach (var d in m_docks)
+                if (Visible && CellOf(d).Contains(PointToClient(pt))) return d;
             return DockStyle.None;
         }
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            foreach (var d in Docks) Plain.DrawTarget(e.Graphics, CellOf(d), d, m_status == d);
+            foreach (var d in m_docks) Plain.DrawTarget(e.Graphics, CellOf(d), d, m_status == d);
         }
     }
 
-    /// <summary>Frame showing where a dragged pane would go.</summary>
+    /// <summary>Frame (a borderless form cut to a 4 pixel ring) showing where a dragged pane would go.</summary>
     internal sealed class PlainOutline : DockOutlineBase
     {
-        private Form m_frame;
+        private OutlineForm m_frame;
 
         protected override void OnShow()
         {
-            Rectangle r = Target();
+            Rectangle r = DockTo is DockPane pane ? Plain.Part(pane.RectangleToScreen(pane.ClientRectangle), Dock, 2)
+                : DockTo is DockPanel panel ? Plain.Part(panel.RectangleToScreen(FlagFullEdge ? panel.DockArea : panel.DocumentWindowBounds), Dock, Dock == DockStyle.Fill ? 1 : 3)
+                : FloatWindowBounds;
             if (r.Width < 8 || r.Height < 8) { OnClose(); return; }
-            if (m_frame == null)
-                m_frame = new OutlineForm();
+            if (m_frame == null) m_frame = new OutlineForm();
             m_frame.Bounds = r;
-            var region = new Region(new Rectangle(0, 0, r.Width, r.Height));
-            region.Exclude(new Rectangle(4, 4, r.Width - 8, r.Height - 8));
-            m_frame.Region = region;
+            var ring = new Region(new Rectangle(0, 0, r.Width, r.Height));
+            ring.Exclude(new Rectangle(4, 4, r.Width - 8, r.Height - 8));
+            m_frame.Region = ring;
             if (!m_frame.Visible) m_frame.Show();
         }
 
-        protected override void OnClose()
-        {
-            m_frame?.Dispose();
-            m_frame = null;
-        }
-
-        private Rectangle Target()
-        {
-            if (DockTo is DockPane pane)
-                return Plain.Part(pane.RectangleToScreen(pane.ClientRectangle), Dock, 2);
-            if (DockTo is DockPanel panel)
-                return Plain.Part(panel.RectangleToScreen(FlagFullEdge ? panel.DockArea : panel.DocumentWindowBounds), Dock, Dock == DockStyle.Fill ? 1 : 3);
-            return FloatWindowBounds;
-        }
+        protected override void OnClose() { m_frame?.Dispose(); m_frame = null; }
 
         private sealed class OutlineForm : Form
         {

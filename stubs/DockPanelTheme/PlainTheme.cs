@@ -15,18 +15,11 @@ namespace DockPanelTheme
         public PlainTheme()
         {
             var f = new PlainFactories();
-            Extender.DockPaneFactory = f;
-            Extender.FloatWindowFactory = f;
-            Extender.DockWindowFactory = f;
-            Extender.DockPaneStripFactory = f;
-            Extender.DockPaneCaptionFactory = f;
-            Extender.AutoHideStripFactory = f;
-            Extender.AutoHideWindowFactory = f;
-            Extender.DockPaneSplitterControlFactory = f;
-            Extender.WindowSplitterControlFactory = f;
-            Extender.DockIndicatorFactory = f;
-            Extender.PaneIndicatorFactory = f;
-            Extender.PanelIndicatorFactory = f;
+            Extender.DockPaneFactory = f; Extender.FloatWindowFactory = f; Extender.DockWindowFactory = f;
+            Extender.DockPaneStripFactory = f; Extender.DockPaneCaptionFactory = f;
+            Extender.AutoHideStripFactory = f; Extender.AutoHideWindowFactory = f;
+            Extender.DockPaneSplitterControlFactory = f; Extender.WindowSplitterControlFactory = f;
+            Extender.DockIndicatorFactory = f; Extender.PaneIndicatorFactory = f; Extender.PanelIndicatorFactory = f;
             Extender.DockOutlineFactory = f;
         }
     }
@@ -62,8 +55,9 @@ namespace DockPanelTheme
         public SplitterBase CreateSplitterControl(ISplitterHost host) => new PlainSplitter(host);
         public DockPanel.DockDragHandler.DockIndicator CreateDockIndicator(DockPanel.DockDragHandler handler)
             => new DockPanel.DockDragHandler.DockIndicator(handler);
-        public DockPanel.IPaneIndicator CreatePaneIndicator(ThemeBase theme) => new PlainPaneIndicator();
-        public DockPanel.IPanelIndicator CreatePanelIndicator(DockStyle style, ThemeBase theme) => new PlainPanelIndicator(style);
+        public DockPanel.IPaneIndicator CreatePaneIndicator(ThemeBase theme)
+            => new PlainIndicator(DockStyle.Fill, DockStyle.Left, DockStyle.Right, DockStyle.Top, DockStyle.Bottom);
+        public DockPanel.IPanelIndicator CreatePanelIndicator(DockStyle style, ThemeBase theme) => new PlainIndicator(style);
         public DockOutlineBase CreateDockOutline() => new PlainOutline();
     }
 
@@ -82,10 +76,7 @@ namespace DockPanelTheme
         public PlainFloatWindow(DockPanel d, DockPane p, Rectangle r) : base(d, p, r) { }
     }
 
-    internal sealed class PlainDockWindow : DockWindow
-    {
-        public PlainDockWindow(DockPanel d, DockState s) : base(d, s) { }
-    }
+    internal sealed class PlainDockWindow : DockWindow { public PlainDockWindow(DockPanel d, DockState s) : base(d, s) { } }
 
     /// <summary>Window an auto-hidden pane slides out in; the base class lays out neither splitter nor pane.</summary>
     internal sealed class PlainAutoHideWindow : DockPanel.AutoHideWindowControl

@@ -1,0 +1,139 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Aga.Controls.Tree;
+using CrashTest.Net;
+using Xunit;
+
+namespace CrashTest.Net.Tests
+{
+    /// <summary>
+    /// Loading an assembly into the tree and running the crash test through the sandbox processes.
+    /// </summary>
+    public class RunTests : App
+    {
+        static PreparationDialog Preparation()
+        {
+            return Run(() => Field<PreparationDialog>(Main.Instance, "preparationDialog"));
+        }
+
+        static void Load(string path)
+        {
+            var preparation = Preparation();
+            Run(() =>
+            {
+                Call(preparation, "AddFile", path);
+                preparation.UpdateAll();
+            });
+        }
+
+        static TestObjectNode AssemblyNode(string name)
+        {
+            var tree = Field<TreeViewAdv>(Preparation(), "tv_testobjects");
+            return Run(() => tree.Root.Children.Select(n => (TestObjectNode)n.Tag).FirstOrDefault(n => n.Text == name));
+        }
+
+        [Fact]
+        public void SecondLoadAndFilesThatAreNoAssemblyAreReportedInTheLog()
+        {
+            Run(() => Preparation().Clear());
+            Load(TargetDll);
+            Load(TargetDll);
+            string notAssembly = Path.Combine(Path.GetTempPath(), "no-assembly.dll");
+            File.WriteAllText(notAssembly, "text");
+            Load(notAssembly);
+            var log = Log();
+            Assert.Contains(log, l => l.EndsWith(CrashTest.Net.Properties.Resources.ResourceManager.GetString("FileAlreadyAdded")));
+            Assert.Contains(log, l => l.Contains("Error") && l.EndsWith("no-assembly.dll"));
+            Assert.Single(Test.Instance.TestObjects);
+        }
+
+        [Fact]
+        public void CheckBoxesSpreadDownAndUpAndTheGenericComboRebuildsTheMembers()
+        {
+            Run(() => Preparation().Clear());
+            Load(TargetDll);
+            var assembly = AssemblyNode("Target");
+            Run(() =>
+            {
+                var calculator = assembly.Nodes.Cast<TestObjectNode>().Single(n => n.Text == "Calculator");
+                calculator.CheckState = CheckState.Checked;
+                Call(Preparation(), "SetParentAndChildCheckedState", calculator);
+                Assert.All(calculator.Nodes, n => Assert.Equal(CheckState.Checked, n.CheckState));
+                Assert.Equal(CheckState.Indeterminate, assembly.CheckState);
+
+                var box = assembly.Nodes.Cast<TestObjectNode>().Single(n => n.Text == "Box`1");
+                box.GenericType = "System.String";
+                Assert.Equal(typeof(string), box.UnderlayingTestObject.Type.GetGenericArguments()[0]);
+                Assert.Contains(box.Nodes.Cast<TestObjectNode>(), n => n.Text == "Show" && n.ParameterString == "System.String");
+            });
+        }
+
+        [Fact]
+        public void DeleteRemovesTheSelectedAssemblyAndResetClearsOnlyAfterYes()
+        {
+            Run(() => Preparation().Clear());
+            Load(TargetDll);
+            var tree = Field<TreeViewAdv>(Preparation(), "tv_testobjects");
+            Run(() =>
+            {
+                tree.SelectedNode = tree.Root.Children[0];
+                Call(Preparation(), "tv_testobjects_KeyDown", tree, new KeyEventArgs(Keys.Delete));
+                Assert.Empty(tree.Root.Children);
+            });
+            Assert.Empty(Test.Instance.TestObjects);
+
+            Load(TargetDll);
+            CloseDialog(() => Call(Main.Instance, "allesZurücksetzenToolStripMenuItem_Click", null, null), DialogResult.No);
+            Assert.Single(Test.Instance.TestObjects);
+            CloseDialog(() => Call(Main.Instance, "btn_showReset_Click", null, null), DialogResult.Yes);
+            Assert.Empty(Test.Instance.TestObjects);
+            Assert.Empty(Run(() => tree.Root.Children));
+        }
+
+        [Fact]
+        public void StartingWithNothingCheckedGivesAMessageAndNoRun()
+        {
+            Run(() => Preparation().Clear());
+            Load(TargetDll);
+            string message = CloseDialog(() => Call(Main.Instance, "tsbtn_startTest_Click", null, null));
+            Assert.EndsWith(CrashTest.Net.Properties.Resources.ResourceManager.GetString("NoObjectsAvailable"), message);
+            Assert.False(Run(() => Main.Instance.DockPanel.Contents.OfType<ResultDialog>().Any()));
+        }
+
+        [Fact]
+        public void CheckedAssemblyIsCrashTestedAndTheCountedExceptionsAreShown()
+        {
+            Run(() => Preparation().Clear());
+            Load(TargetDll);
+            var node = AssemblyNode("Target");
+            Assert.Equal(new[] { "Box`1", "Calculator", "Tools" }, node.Nodes.Select(n => n.Text));
+            Run(() =>
+            {
+                node.CheckState = CheckState.Checked;
+                Call(Preparation(), "SetParentAndChildCheckedState", node);
+                Preparation().StartTest();
+            });
+            Test.Instance.WaitForFinishingTest();
+
+            var results = Test.Instance.TestResults;
+            Assert.Contains(results, r => r.MethodName == "Divide" && r.Exception is DivideByZeroException);
+            Assert.Contains(results, r => r.MethodName == "Length" && r.Exception is NullReferenceException);
+            Assert.Contains(results, r => r.MethodName == "Check" && r.Exception is ArgumentNullException);
+            var shown = Run(() =>
+            {
+                var dialog = Main.Instance.DockPanel.Contents.OfType<ResultDialog>().Last();
+                var rows = ((TreeModel)Field<TreeViewAdv>(dialog, "tv_results").Model).Nodes.Cast<TestResultNode>().ToList();
+                dialog.Close();
+                return rows;
+            });
+            Assert.Contains(shown, n => n.Text.StartsWith("Divide") && n.ExceptionText == new DivideByZeroException().Message);
+            Assert.Contains(shown, n => n.Text.StartsWith("Upper") && n.UsedParametersAsString == "null");
+            // ArgumentNullException does not count by default.
+            Assert.DoesNotContain(shown, n => n.Text.StartsWith("Check"));
+            // The sandbox's warning reaches this process's log panel.
+            Assert.Contains(Log(), l => l.Contains("IntPtr"));
+        }
+    }
+}
