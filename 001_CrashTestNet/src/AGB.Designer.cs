@@ -78,7 +78,7 @@ namespace CrashTest.Net
             this.MinimizeBox = false;
             this.Name = "AGB";
             this.ShowInTaskbar = false;
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.ResumeLayout(false);
             this.PerformLayout();
 

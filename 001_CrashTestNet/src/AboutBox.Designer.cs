@@ -72,7 +72,7 @@ namespace CrashTest.Net
             this.MinimizeBox = false;
             this.Name = "AboutBox";
             this.ShowInTaskbar = false;
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.ResumeLayout(false);
 
         }

@@ -18,12 +18,9 @@ namespace CrashTest.Net
         {
             InitializeComponent();
 
-            Assembly assembly = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
-            string product = GetAttribute<AssemblyProductAttribute>(assembly)?.Product;
-            if (string.IsNullOrEmpty(product))
-                product = GetAttribute<AssemblyTitleAttribute>(assembly)?.Title;
-            if (string.IsNullOrEmpty(product))
-                product = assembly.GetName().Name;
+            // The program's own assembly, also when a build task or another host loads it.
+            Assembly assembly = Assembly.GetExecutingAssembly();
+            string product = GetAttribute<AssemblyProductAttribute>(assembly).Product;
 
             // The resource texts of the title and the version label are format strings.
             this.Text = string.Format(this.Text, product);

@@ -131,7 +131,8 @@ namespace CrashTest.Net
                         switch (mi.Name)
                         {
                             case "TryParse":
-                                if (mi.GetParameters().Length != 2)
+                                // Mono's core library also has a public TryParse(ReadOnlySpan<char>, out T).
+                                if (mi.GetParameters().Length != 2 || mi.GetParameters()[0].ParameterType != typeof(string))
                                     continue;
                                 tryParseMethod = mi;
                                 break;

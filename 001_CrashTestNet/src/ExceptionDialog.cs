@@ -39,7 +39,9 @@ namespace CrashTest.Net
             // hidden items again.
             if (btn_exceptionFilter.Checked)
             {
-                foreach (ListViewItem lvi in lv_exceptions.Items)
+                // Hide removes the item, so the loop runs over a copy (Mono's collection skips
+                // the item after each removed one).
+                foreach (ListViewItem lvi in new System.Collections.ArrayList(lv_exceptions.Items))
                     if (lvi.Checked)
                         lvi.Hide();
             }

@@ -49,6 +49,7 @@ namespace CrashTest.Net
             this.lv_log.Name = "lv_log";
             this.lv_log.UseCompatibleStateImageBehavior = false;
             this.lv_log.View = System.Windows.Forms.View.Details;
+            this.lv_log.Resize += new System.EventHandler(this.lv_log_Resize);
             // 
             // ch_time
             // 

@@ -50,6 +50,14 @@ namespace CrashTest.Net
         }
 
         /// <summary>
+        /// Die Nachrichtenspalte füllt die restliche Breite
+        /// </summary>
+        private void lv_log_Resize(object sender, EventArgs e)
+        {
+            ch_message.Width = Math.Max(100, lv_log.ClientSize.Width - ch_time.Width - ch_category.Width);
+        }
+
+        /// <summary>
         /// Fügt eine Zeile an und scrollt zu ihr
         /// </summary>
         private void AddEntry(LogEventArgs args)

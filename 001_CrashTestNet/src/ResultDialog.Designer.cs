@@ -50,10 +50,11 @@ namespace CrashTest.Net
             // p_progress
             // 
             resources.ApplyResources(this.p_progress, "p_progress");
-            this.p_progress.Controls.Add(this.btn_abort);
             this.p_progress.Controls.Add(this.lbl_current);
+            this.p_progress.Controls.Add(this.btn_abort);
             this.p_progress.Controls.Add(this.pb_progress);
             this.p_progress.Name = "p_progress";
+            this.p_progress.Padding = new System.Windows.Forms.Padding(3);
             // 
             // pb_progress
             // 
@@ -65,6 +66,8 @@ namespace CrashTest.Net
             resources.ApplyResources(this.lbl_current, "lbl_current");
             this.lbl_current.AutoEllipsis = true;
             this.lbl_current.Name = "lbl_current";
+            this.lbl_current.Padding = new System.Windows.Forms.Padding(6, 0, 6, 0);
+            this.lbl_current.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // btn_abort
             // 
