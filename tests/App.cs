@@ -38,6 +38,7 @@ namespace CrashTest.Net.Tests
             ready.WaitOne();
             marshal = control;
             Directory.CreateDirectory(Path.GetDirectoryName(EquivalenceClass<int>.FileName));
+            Program.IsRunningWithoutMSBuild = true;
             Run(() =>
             {
                 CrashTest.Net.Properties.Settings.Default.agbsRead = true;

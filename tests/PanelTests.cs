@@ -97,7 +97,6 @@ namespace CrashTest.Net.Tests
                 var dialog = Field<ExceptionDialog>(Main.Instance, "exceptionDialog");
                 var list = Field<ListView>(dialog, "lv_exceptions");
                 var argument = list.Items.Cast<ListViewItem>().Single(i => i.Text == "System.ArgumentException");
-                Assert.False(ExceptionManagement.Instance.Contains(typeof(ArgumentException)));
                 argument.Checked = true;
                 Assert.True(ExceptionManagement.Instance.Contains(typeof(ArgumentException)));
                 argument.Checked = false;

@@ -630,6 +630,8 @@ namespace CrashTest.Net
                 XmlSerializer serializer = new XmlSerializer(typeof(DataClass));
                 // Backup State of CrashTest.Net (Assemblies and Types to test)
                 Data.SetExceptions(ExceptionManagement.Instance.GetListOfSystemException());
+                // SetTestObjects adds to the list, so an earlier save or load must not stay in it.
+                Data.Assembly.Clear();
                 SetTestObjects(Data, Instance.TestObjects, directory);
                 serializer.Serialize(fileStream, Data);
             }
@@ -692,28 +694,33 @@ namespace CrashTest.Net
                         // duplicate checks apply to loaded settings as well.
                         string file = Path.Combine(directory, assemblyItem.AssemblyLocation);
                         Instance.AddAssembly(file);
-                        // The sandboxes resolve the tested assemblies through this list.
-                        if (!Main.Instance.LoadedAssemblies.Contains(file))
+                        // The sandboxes resolve the tested assemblies through this list; a build
+                        // step runs no test and has no main window.
+                        if (Program.IsRunningWithoutMSBuild && !Main.Instance.LoadedAssemblies.Contains(file))
                             Main.Instance.LoadedAssemblies.Add(file);
                     }
 
-                    var testObjectQuery = from a in Data.Assembly
-                                          from assemblyItem in Instance.TestObjects
-                                          from type in a.Types
-                                          from typeItem in assemblyItem.Types
-                                          where type.Type == typeItem.Type.FullName
-                                          from method in type.Methods
-                                          from methodItem in typeItem.Methods
-                                          where method.Name == methodItem.MethodInfo.Name &&
-                                          method.ParameterTypes.OfType<string>().SequenceEqual(from par in methodItem.MethodInfo.GetParameters() select par.ParameterType.FullName)
-                                          from ctor in type.Constructors
-                                          from ctorItem in typeItem.Constructors
-                                          where ctor.ParameterTypes.OfType<string>().SequenceEqual(from par in ctorItem.ConstructorInfo.GetParameters() select par.ParameterType.FullName)
-                                          select new { methodItem, method, ctorItem, ctor };
-                    foreach (var item in testObjectQuery)
+                    var typeQuery = from a in Data.Assembly
+                                    from assemblyItem in Instance.TestObjects
+                                    from type in a.Types
+                                    from typeItem in assemblyItem.Types
+                                    where type.Type == typeItem.Type.FullName
+                                    select new { type, typeItem };
+                    // Methods and constructors are matched apart, so a type without constructors
+                    // (a static class) still gets its method states back.
+                    foreach (var pair in typeQuery)
                     {
-                        item.methodItem.IsInTest = item.method.IsInTest;
-                        item.ctorItem.IsInTest = item.ctor.IsInTest;
+                        foreach (var item in from method in pair.type.Methods
+                                             from methodItem in pair.typeItem.Methods
+                                             where method.Name == methodItem.MethodInfo.Name &&
+                                             method.ParameterTypes.OfType<string>().SequenceEqual(from par in methodItem.MethodInfo.GetParameters() select par.ParameterType.FullName)
+                                             select new { methodItem, method })
+                            item.methodItem.IsInTest = item.method.IsInTest;
+                        foreach (var item in from ctor in pair.type.Constructors
+                                             from ctorItem in pair.typeItem.Constructors
+                                             where ctor.ParameterTypes.OfType<string>().SequenceEqual(from par in ctorItem.ConstructorInfo.GetParameters() select par.ParameterType.FullName)
+                                             select new { ctorItem, ctor })
+                            item.ctorItem.IsInTest = item.ctor.IsInTest;
                     }
                 }// if== null no backup available so nothing to do
             }
