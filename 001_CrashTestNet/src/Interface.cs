@@ -17,6 +17,11 @@ namespace CrashTest.Net
         {
             // Marks the process as driven through this API, not through MSBuild.
             Program.IsRunningWithoutMSBuild = true;
+
+            // A calling program or build tool applies none of this program's binding redirects;
+            // the resources ask for System.Resources.Extensions 4.0.0.0, the one beside the program.
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, args) => new AssemblyName(args.Name).Name == "System.Resources.Extensions"
+                ? Assembly.LoadFrom(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(Interface).Assembly.Location), "System.Resources.Extensions.dll")) : null;
         }
 
         public void LoadProject(String path)
