@@ -39,7 +39,10 @@ namespace CrashTest.Net.Tests
         {
             Run(() => Preparation().Clear());
             Load(TargetDll);
-            Load(TargetDll);
+            // The second time by drag and drop on the tree.
+            var tree = Field<TreeViewAdv>(Preparation(), "tv_testobjects");
+            Run(() => Call(Preparation(), "tv_testobjects_DragDrop", tree, new DragEventArgs(
+                new DataObject(DataFormats.FileDrop, new[] { TargetDll }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy)));
             string notAssembly = Path.Combine(Path.GetTempPath(), "no-assembly.dll");
             File.WriteAllText(notAssembly, "text");
             Load(notAssembly);
@@ -68,6 +71,25 @@ namespace CrashTest.Net.Tests
                 Assert.Equal(typeof(string), box.UnderlayingTestObject.Type.GetGenericArguments()[0]);
                 Assert.Contains(box.Nodes.Cast<TestObjectNode>(), n => n.Text == "Show" && n.ParameterString == "System.String");
             });
+        }
+
+        [Fact]
+        public void StaticCheckBoxTakesEffectOnTheNextLoad()
+        {
+            var staticBox = Field<CheckBox>(Preparation(), "chk_static");
+            try
+            {
+                Run(() => { staticBox.Checked = false; Preparation().Clear(); });
+                Load(TargetDll);
+                Assert.DoesNotContain(AssemblyNode("Target").Nodes.Cast<TestObjectNode>().Single(n => n.Text == "Tools").Nodes, n => n.Text == "Length");
+            }
+            finally
+            {
+                Run(() => staticBox.Checked = true);
+            }
+            Run(() => Preparation().Clear());
+            Load(TargetDll);
+            Assert.Contains(AssemblyNode("Target").Nodes.Cast<TestObjectNode>().Single(n => n.Text == "Tools").Nodes, n => n.Text == "Length");
         }
 
         [Fact]

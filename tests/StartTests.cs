@@ -78,8 +78,9 @@ namespace CrashTest.Net.Tests
         }
 
         [Fact]
-        public void HelpMenuShowsTheAboutBoxAndTheTerms()
+        public void HelpMenuOpensTheOnlineHelpAndShowsTheAboutBoxAndTheTerms()
         {
+            Run(() => Call(Main.Instance, "hilfeToolStripMenuItem_Click", null, null));
             Assert.Contains("CrashTest.Net", CloseDialog(() => Call(Main.Instance, "überToolStripMenuItem_Click", null, null)));
             string terms = null;
             CloseDialog(() => Call(Main.Instance, "toolStripMenuItem2_Click", null, null),

@@ -454,7 +454,12 @@ namespace CrashTest.Net
         /// </summary>
         private void hilfeToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start("http://www.product-help.example/de/hilfe");
+            String url = "http://www.product-help.example/de/hilfe";
+            // Mono 6.6 and later no longer hand a URL to the desktop's opener themselves.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                System.Diagnostics.Process.Start("xdg-open", url);
+            else
+                System.Diagnostics.Process.Start(url);
         }
         /// <summary>
         /// handler des start-buttons
