@@ -74,6 +74,23 @@ namespace CrashTest.Net.Tests
         }
 
         [Fact]
+        public void LoadingDialogShowsTheProgressAndCancelStopsTheTree()
+        {
+            Run(() => Preparation().Clear());
+            string large = typeof(Form).Assembly.Location;
+            Run(() => Call(Preparation(), "AddFile", large));
+            string shown = null;
+            CloseDialog(() => Preparation().UpdateAll(), answer: loading =>
+            {
+                shown = ((Loading)loading).Assembly;
+                ((Loading)loading).Controls.Find("btn_cancel", true).OfType<Button>().Single().PerformClick();
+            });
+            Assert.Equal("System.Windows.Forms", shown);
+            var loaded = AssemblyNode("System.Windows.Forms");
+            Assert.InRange(loaded.Nodes.Count, 1, Test.Instance.TestObjects.Single().Types.Count - 1);
+        }
+
+        [Fact]
         public void StaticCheckBoxTakesEffectOnTheNextLoad()
         {
             var staticBox = Field<CheckBox>(Preparation(), "chk_static");
