@@ -17,7 +17,10 @@ namespace CrashTest.Net
         {
             // Marks the process as driven through this API, not through MSBuild.
             Program.IsRunningWithoutMSBuild = true;
+        }
 
+        static Interface()
+        {
             // A calling program or build tool applies none of this program's binding redirects;
             // the resources ask for System.Resources.Extensions 4.0.0.0, the one beside the program.
             AppDomain.CurrentDomain.AssemblyResolve += (sender, args) => new AssemblyName(args.Name).Name == "System.Resources.Extensions"

@@ -37,19 +37,13 @@ namespace CrashTest.Net
         }
 
         /// <summary>
-        /// Meldet die Ereignisse wieder ab (beim Schließen und beim Dispose)
+        /// Meldet die Ereignisse wieder ab (beim Dispose, also beim Schließen)
         /// </summary>
         private void Unsubscribe()
         {
             Test.Instance.NewTestResult -= Test_NewTestResult;
             Test.Instance.ReportProgress -= Test_ReportProgress;
             Test.Instance.TestComplete -= Test_TestComplete;
-        }
-
-        protected override void OnFormClosed(FormClosedEventArgs e)
-        {
-            Unsubscribe();
-            base.OnFormClosed(e);
         }
 
         /// <summary>
