@@ -49,6 +49,62 @@ namespace CrashTest.Net.Tests
             });
             Assert.DoesNotContain(42, StoredInts());
             Assert.DoesNotContain("42", Run(() => values.Items.Cast<ListViewItem>().Select(i => i.Text).ToList()));
+
+            // The null option marks the class as also tested with null; the file stays whole.
+            Run(() => classes.Items.Cast<ListViewItem>().Single(i => i.Text == "System.String").Selected = true);
+            CloseDialog(() => Call(dialog, "btn_additem_Click", null, null), answer: input =>
+            {
+                ((RadioButton)input.Controls["rb_null"]).Checked = true;
+                ((Button)input.Controls["btn_ok"]).PerformClick();
+            });
+            var stored = EquivalenceClass<object>.GetEquivalenceClasses();
+            var strings = stored.Single(c => c.Type == typeof(string));
+            Assert.True(strings.HasNull);
+            Assert.Contains("a", strings.Values.Cast<string>());
+            Assert.DoesNotContain(null, strings.Values.Cast<string>());
+            // The char ' ' comes back after a save.
+            Assert.Contains(' ', stored.Single(c => c.Type == typeof(char)).Values.Cast<char>());
+        }
+
+        [Fact]
+        public void EquivalencePanelShowsAndDeletesValuesOfClassesWithoutTypeOrStringConversion()
+        {
+            var saved = Test.Instance.Data.EquivalenceClasses;
+            var standard = new EquivalenceClass<object> { Type = null };
+            var versions = new EquivalenceClass<object> { Type = typeof(Version) };
+            versions.Values.Add(new Version(1, 2));
+            Test.Instance.Data.EquivalenceClasses = new System.Collections.Generic.List<IEquivalenceClass> { standard, versions };
+            try
+            {
+                Run(() =>
+                {
+                    var dialog = new EquivalenceDialog();
+                    dialog.Show(Main.Instance.DockPanel);
+                    var classes = Field<ListView>(dialog, "lv_class");
+                    var values = Field<ListView>(dialog, "lv_classvalues");
+                    classes.Items.Cast<ListViewItem>().Single(i => i.Text == "Default").Selected = true;
+                    Assert.Empty(values.Items);
+                    classes.Items.Cast<ListViewItem>().Single(i => i.Text == "System.Version").Selected = true;
+                    Assert.Equal("1.2", values.Items.Cast<ListViewItem>().Single().Text);
+
+                    // Deselecting the class empties the value list, so no value is left to delete.
+                    classes.SelectedItems.Clear();
+                    Assert.Empty(values.Items);
+
+                    // The file names each class by its type, so the one without a type goes before saving.
+                    Test.Instance.Data.EquivalenceClasses.Remove(standard);
+                    classes.Items.Cast<ListViewItem>().Single(i => i.Text == "System.Version").Selected = true;
+                    values.Items[0].Selected = true;
+                    Call(dialog, "btn_deleteItem_Click", null, null);
+                    Assert.Empty(versions.Values);
+                    dialog.Close();
+                });
+            }
+            finally
+            {
+                Test.Instance.Data.EquivalenceClasses = saved;
+                EquivalenceClass<object>.SaveEquivalenceClasses(saved);
+            }
         }
 
         [Fact]

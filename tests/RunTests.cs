@@ -96,9 +96,11 @@ namespace CrashTest.Net.Tests
             var staticBox = Field<CheckBox>(Preparation(), "chk_static");
             try
             {
-                Run(() => { staticBox.Checked = false; Preparation().Clear(); });
+                // Turning the flag off once more changes no other flag.
+                Run(() => { staticBox.Checked = false; Test.Instance.FlagStatic = false; Preparation().Clear(); });
                 Load(TargetDll);
                 Assert.DoesNotContain(AssemblyNode("Target").Nodes.Cast<TestObjectNode>().Single(n => n.Text == "Tools").Nodes, n => n.Text == "Length");
+                Assert.Contains(AssemblyNode("Target").Nodes.Cast<TestObjectNode>().Single(n => n.Text == "Calculator").Nodes, n => n.Text == "Divide");
             }
             finally
             {
@@ -160,6 +162,16 @@ namespace CrashTest.Net.Tests
             Assert.Contains(results, r => r.MethodName == "Divide" && r.Exception is DivideByZeroException);
             Assert.Contains(results, r => r.MethodName == "Length" && r.Exception is NullReferenceException);
             Assert.Contains(results, r => r.MethodName == "Check" && r.Exception is ArgumentNullException);
+            // A public member is neither protected nor private.
+            Assert.DoesNotContain(results, r => r.MethodName == "Divide" && r.Access.HasFlag(AccessModifier.PRIVATE));
+            // The worker's output never stops it, and every sandbox is released when its worker ends.
+            Assert.Contains(results, r => r.MethodName == "Chatter");
+            Assert.DoesNotContain(results, r => r.MethodName == "Chatter" && r.HasException);
+            Assert.Empty(Utils.SandboxInterface.sandBoxes);
+            // The sandboxes find the tested assembly by its full name; a plain name finds nothing.
+            var loaded = new System.Collections.Specialized.StringCollection { TargetDll };
+            Assert.NotNull(Utils.Reflections.CurrentDomain_AssemblyResolve(loaded, new ResolveEventArgs(System.Reflection.AssemblyName.GetAssemblyName(TargetDll).FullName)));
+            Assert.Null(Utils.Reflections.CurrentDomain_AssemblyResolve(loaded, new ResolveEventArgs("Target")));
             var shown = Run(() =>
             {
                 var dialog = Main.Instance.DockPanel.Contents.OfType<ResultDialog>().Last();

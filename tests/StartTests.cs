@@ -69,6 +69,13 @@ namespace CrashTest.Net.Tests
                 Assert.False(exceptions.IsDisposed);
                 Assert.Same(Main.Instance.DockPanel, exceptions.DockPanel);
 
+                // The close button of the log panel's pane.
+                var log = Field<WeifenLuo.WinFormsUI.Docking.DockContent>(Main.Instance, "logPanel");
+                Call(log.Pane, "CloseContent", log);
+                Assert.False(log.Visible);
+                Call(Main.Instance, "logToolStripMenuItem_Click", null, null);
+                Assert.True(log.Visible);
+
                 var toolbar = Field<ToolStrip>(Main.Instance, "t_quickstart");
                 Field<ToolStripMenuItem>(Main.Instance, "symbolleisteToolStripMenuItem").PerformClick();
                 Assert.False(toolbar.Visible);

@@ -88,6 +88,30 @@ namespace CrashTest.Net.Tests
         }
 
         [Fact]
+        public void SandboxSeedsTheEquivalenceFileWhenThePerUserFolderIsMissing()
+        {
+            Type classes = typeof(Sandbox.IpcClient).Assembly.GetType("CrashTest.Net.Sandbox.EquivalenceClass`1").MakeGenericType(typeof(object));
+            string folder = Path.GetDirectoryName((string)classes.GetField("FileName").GetValue(null));
+            Directory.CreateDirectory(folder);
+            Directory.Move(folder, folder + ".aside");
+            // Its log goes to this process's log instead of to a host over remoting.
+            Sandbox.IpcClient.serverSB = (Utils.SandboxInterface.SandBox)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Utils.SandboxInterface.SandBox));
+            try
+            {
+                var loaded = (System.Collections.IList)classes.GetMethod("GetEquivalenceClasses").Invoke(null, null);
+                Assert.NotEmpty(loaded);
+                Assert.True(File.Exists(Path.Combine(folder, "equivalence.xml")));
+            }
+            finally
+            {
+                Sandbox.IpcClient.serverSB = null;
+                if (Directory.Exists(folder))
+                    Directory.Delete(folder, true);
+                Directory.Move(folder + ".aside", folder);
+            }
+        }
+
+        [Fact]
         public void SandboxProgramWithoutItsArgumentsStartsTheMainProgram()
         {
             Func<int[]> mainPrograms = () => Directory.GetDirectories("/proc").Select(d => Path.GetFileName(d)).Where(d => d.All(char.IsDigit))

@@ -12,9 +12,6 @@ namespace CrashTest.Net
         PRIVATE = 2,
         PROTECTED = 4,
         SEALED = 8,
-        /// <summary>
-        /// 22 is 16 | 4 | 2, so PUBLIC also tests positive for PROTECTED and PRIVATE with HasFlag.
-        /// </summary>
-        PUBLIC = 22,
+        PUBLIC = 16,
     }
 }

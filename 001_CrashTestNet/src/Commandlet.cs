@@ -110,6 +110,7 @@ namespace CrashTest.Net
                     }
                     message += " ---> Called with parameters: " + parameterStr;
                 }
+                sb.AppendLine(message);
                 // Only Error, or any unrecognised value, makes Execute return false. Info and
                 // Warning still report but keep the run successful.
                 switch (reportExceptionAs)

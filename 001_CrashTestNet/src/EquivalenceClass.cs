@@ -67,6 +67,7 @@ namespace CrashTest.Net
                 {
                     xmlDocument.Load(reader);
 
+                    Directory.CreateDirectory(Path.GetDirectoryName(EquivalenceClass<T>.FileName));
                     xmlDocument.Save(EquivalenceClass<T>.FileName);
                 }
 
@@ -81,6 +82,11 @@ namespace CrashTest.Net
                 // callers must handle having no classes at all.
                 return new List<IEquivalenceClass>();
             }
+            finally
+            {
+                reader.Close();
+                stream.Close();
+            }
 
             try
             {
@@ -89,9 +95,11 @@ namespace CrashTest.Net
                     foreach (XmlNode equivalenceClassNode in rootNode.ChildNodes)
                     {
                         // Element names are type full names; Type.GetType resolves only types it
-                        // can find without an assembly-qualified name, and a null result makes the
-                        // next lines throw, which the outer catch logs and ends the whole load.
+                        // can find without an assembly-qualified name, and the classes of other
+                        // types are skipped.
                         var type = Type.GetType(equivalenceClassNode.Name);
+                        if (type == null)
+                            continue;
 
                         Type ec = typeof(EquivalenceClass<>).MakeGenericType(new Type[] { type });
                         
@@ -137,8 +145,9 @@ namespace CrashTest.Net
                                     equivalenceClass.Values.Add(obj);
                                 }
                             }
-                            catch(Exception)
+                            catch(Exception ex)
                             {
+                                Logger.Error((ex.InnerException ?? ex).Message);
                             }
                         }
 
@@ -172,16 +181,14 @@ namespace CrashTest.Net
                 throw new ArgumentNullException("list");
             }
 
-            var xmlTextWriter = new XmlTextWriter(FileName, Encoding.UTF8);
+            using var xmlTextWriter = new XmlTextWriter(FileName, Encoding.UTF8);
             xmlTextWriter.Formatting = Formatting.Indented;
 
             xmlTextWriter.WriteStartDocument();
 
             xmlTextWriter.WriteStartElement("root");
 
-            // The argument only passes the null check; what is written comes from the test data,
-            // not from the list given.
-            foreach (var equivalenceClass in Test.Instance.Data.EquivalenceClasses)
+            foreach (var equivalenceClass in list)
             {
                 xmlTextWriter.WriteStartElement(equivalenceClass.Type.FullName);
                 xmlTextWriter.WriteAttributeString("null", equivalenceClass.HasNull.ToString());
@@ -189,6 +196,8 @@ namespace CrashTest.Net
                 foreach (var value in equivalenceClass.Values)
                 {
                     xmlTextWriter.WriteStartElement("Value");
+                    // Keeps a value of white space only, such as the char ' ', when it is read back.
+                    xmlTextWriter.WriteAttributeString("xml", "space", null, "preserve");
                     // Values are written through ToString, so they reload correctly only where
                     // Parse or the string form reads that text back.
                     xmlTextWriter.WriteString(value.ToString());

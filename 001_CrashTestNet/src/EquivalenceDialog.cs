@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Reflection;
 
@@ -20,15 +21,16 @@ namespace CrashTest.Net
         void lv_class_SelectedIndexChanged(object sender, EventArgs e)
         {
             Test test = Test.Instance;
+            // Cleared also when no class is selected, so no value of another class stays listed.
+            lv_classvalues.Items.Clear();
             if (lv_class.SelectedItems.Count > 0)
             {
-                lv_classvalues.Items.Clear();
                 var text = lv_class.SelectedItems[0].Text;
-                Type generic = typeof(EquivalenceClass<>).MakeGenericType(new Type[] { Type.GetType(text) });
+                Type generic = typeof(EquivalenceClass<>).MakeGenericType(new Type[] { Type.GetType(text) ?? typeof(object) });
                 Type genericPredicate = typeof(Predicate<>).MakeGenericType(new Type[] { generic });
                 // The lookup compares the list text with Type.FullName, so the text added in the
-                // constructor must equal the type's full name.
-                var tmp = test.Data.EquivalenceClasses.Find(equi => equi.Type.FullName == lv_class.SelectedItems[0].Text);
+                // constructor must equal the type's full name; the "Default" class has no type.
+                var tmp = test.Data.EquivalenceClasses.Find(equi => equi.Type?.FullName == lv_class.SelectedItems[0].Text);
                 if (tmp != null)
                 {
                     foreach (var z in tmp.Values)
@@ -67,10 +69,14 @@ namespace CrashTest.Net
 				{
                     Type resultE = eq.GetType();
                     var result = resultE.GetProperty("Value").GetValue(eq, null);
-                    var z = test.Data.EquivalenceClasses.Find(equi => equi.Type.FullName == lv_class.SelectedItems[0].Text);
+                    var z = test.Data.EquivalenceClasses.Find(equi => equi.Type?.FullName == lv_class.SelectedItems[0].Text);
                     if (z != null)
                     {
-                        z.Values.Add(result);
+                        // The null option is kept as the class's null flag, not as a value.
+                        if ((bool)resultE.GetProperty("IsNull").GetValue(eq, null))
+                            z.HasNull = true;
+                        else
+                            z.Values.Add(result);
                         z.Sort();
                     }
                     // Each change is saved at once, then the value list is rebuilt by re-running
@@ -106,14 +112,14 @@ namespace CrashTest.Net
                 return;
             }
 
-            var z = test.Data.EquivalenceClasses.Find(equi => equi.Type.FullName == lv_class.SelectedItems[0].Text);
+            var z = test.Data.EquivalenceClasses.Find(equi => equi.Type?.FullName == lv_class.SelectedItems[0].Text);
             if (z != null)
             {
                 foreach (ListViewItem lvi in lv_classvalues.SelectedItems)
                 {
-                    // Remove matches by equality, so the list text is first converted back to the
-                    // class's type and must round-trip to the stored value.
-                    object result = Convert.ChangeType(lvi.Text, z.Type);
+                    // The value is found by the text it is listed with, so types that do not convert
+                    // from a string are removed as well.
+                    object result = z.Values.Cast<object>().FirstOrDefault(value => value.ToString() == lvi.Text);
                     z.Values.Remove(result);
                 }
             }

@@ -42,7 +42,7 @@ namespace CrashTest.Net
             }
 
             // Argument, argument-null, not-implemented and not-supported start as unacceptable, so
-            // these are reported by default.
+            // these are not reported by default.
             exceptions[typeof(ArgumentException)] = false;
             exceptions[typeof(ArgumentNullException)] = false;
             exceptions[typeof(NotImplementedException)] = false;

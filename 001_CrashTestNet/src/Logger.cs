@@ -328,7 +328,7 @@ namespace CrashTest.Net
             // The table rows use tr.n1 through tr.w2. These names must stay in step with the class
             // letters built in WriteLine.
             writer.WriteLine(
-                "<table width='90%' border=0 cellpadding='3' cellspacing='0'");
+                "<table width='90%' border=0 cellpadding='3' cellspacing='0'>");
             writer.WriteLine(
                 "<tr><td>Application:<td><h1>"
                     + AppDomain.CurrentDomain.FriendlyName + "</h1></td></tr>");
@@ -343,7 +343,7 @@ namespace CrashTest.Net
             writer.WriteLine(
                 "<br>");
             writer.WriteLine(
-                "<table width='90%' border=0 cellpadding='3' cellspacing='0'");
+                "<table width='90%' border=0 cellpadding='3' cellspacing='0'>");
             writer.WriteLine(
                 "<tr><td><h3>Time</h3></td>");
             writer.WriteLine(

@@ -522,8 +522,6 @@ namespace CrashTest.Net
         private void englishToolStripMenuItem_Click(object sender, EventArgs e)
         {
             this.SetLanguage("en");
-            // Each click scales the form again by 1.001, so ten clicks make it about 1% larger.
-            this.Scale(new System.Drawing.SizeF(1.001f, 1.001f));
         }
         /// <summary>
         /// setzt die Sprache in den Resourcen 

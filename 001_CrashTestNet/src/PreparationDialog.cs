@@ -79,6 +79,7 @@ namespace CrashTest.Net
             // ShowDialog blocks until RunWorkerCompleted closes the dialog. loading has to exist
             // before RunWorkerAsync, because DoWork and ProgressChanged read it.
             loading.ShowDialog(Main.Instance);
+            loading.Dispose();
 
         }
 
@@ -604,6 +605,13 @@ namespace CrashTest.Net
 
         private void bw_addAssemblies_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
+            // A failure outside the per-type handling ends DoWork early: it is logged, and the
+            // tree leaves its update mode.
+            if (e.Error != null)
+            {
+                tv_testobjects.EndUpdate();
+                Logger.Error(e.Error.Message);
+            }
             // Closing the dialog returns control from ShowDialog in UpdateAll.
             loading.Close();
         }

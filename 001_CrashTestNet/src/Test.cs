@@ -428,7 +428,7 @@ namespace CrashTest.Net
         private void UpdateAll()
         {
             var problematicAssemblies = new List<Assembly>();
-            foreach (var assembly in assemblyCollection.SkipWhile(a => TestObjects.Any(t => t.Assembly == a)))
+            foreach (var assembly in assemblyCollection.Where(a => !TestObjects.Any(t => t.Assembly == a)))
             {
                 // get all types from assembly that must not be abstract but can be sealed
                 var types = GetAllAssemblyTypes(assembly);
@@ -559,7 +559,7 @@ namespace CrashTest.Net
             if (value)
                 Data.Flags |= flag;
             else if (Data.Flags > flag)
-                Data.Flags -= flag;
+                Data.Flags &= ~flag;
         }
 
         public void SetTestObjects(DataClass target, List<TestObject> testObjects, string directory)

@@ -123,9 +123,9 @@ namespace CrashTest.Net
 
 		public override int GetHashCode()
 		{
-            // Hash stays reference-based although Equals compares fields, so equal instances may
-            // hash differently in sets and dictionaries.
-            return base.GetHashCode();
+            // Built from members that Equals compares, so equal instances hash alike.
+            return (Assembly == null ? 0 : Assembly.GetHashCode()) ^ (Type == null ? 0 : Type.GetHashCode())
+                ^ (MethodInfo == null ? 0 : MethodInfo.GetHashCode()) ^ (ConstructorInfo == null ? 0 : ConstructorInfo.GetHashCode());
 		}
 
         public void Dispose()

@@ -87,8 +87,9 @@ namespace CrashTest.Net
             {
                 targetType = testObject.ConstructorInfo.DeclaringType;
                 // The checks run in order and the first match wins, so a non-public sealed type is
-                // reported as PRIVATE and never as SEALED.
-                if (targetType.IsNotPublic)
+                // reported as PRIVATE and never as SEALED; nested types are non-public through
+                // their own flags.
+                if (targetType.IsNotPublic || targetType.IsNestedPrivate || targetType.IsNestedAssembly)
                 {
                     Access = AccessModifier.PRIVATE;
                 }
@@ -122,7 +123,7 @@ namespace CrashTest.Net
                 }
 
                 // VIRTUAL is ORed onto the visibility flag, so a public virtual method holds
-                // PUBLIC | VIRTUAL (22 | 1 = 23).
+                // PUBLIC | VIRTUAL (16 | 1 = 17).
                 if (method.IsVirtual)
                 {
                     Access |= AccessModifier.VIRTUAL;

@@ -48,9 +48,9 @@ namespace CrashTest.Net
                 // method exception was stored.
                 var stacktrace = new StackTrace(UnderlayingResultObject.Exception == null ?
                     UnderlayingResultObject.ConstructorException : UnderlayingResultObject.Exception, true);
-                // The last frame is the deepest call recorded for the exception, so it points
+                // The first frame is the deepest call recorded for the exception, so it points
                 // where the failure was thrown.
-                var stackframe = stacktrace.GetFrame(stacktrace.FrameCount - 1);
+                var stackframe = stacktrace.GetFrame(0);
                 // Without debug symbols the frame carries no file name, so a fixed hint is shown
                 // instead of a location.
                 if (stackframe == null || string.IsNullOrEmpty(stackframe.GetFileName()))
@@ -66,10 +66,10 @@ namespace CrashTest.Net
                 if (UnderlayingResultObject == null)
                     return string.Empty;
                 
-                // When HasException is false this reads ConstructorException, so a result that has
-                // neither exception fails here.
+                // When HasException is false this reads ConstructorException; a result that has
+                // neither exception gives an empty text.
                 var s = UnderlayingResultObject.HasException ?
-                    UnderlayingResultObject.Exception.Message : UnderlayingResultObject.ConstructorException.Message;
+                    UnderlayingResultObject.Exception.Message : UnderlayingResultObject.ConstructorException?.Message ?? string.Empty;
                 // Newlines are flattened so the message stays on one row of the tree.
                 return s.Replace("\n", " ");
             }

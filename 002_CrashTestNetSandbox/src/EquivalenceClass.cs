@@ -39,8 +39,6 @@ namespace CrashTest.Net.Sandbox
             doc.XmlResolver = null;
 
             System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
-            var stream = assembly.GetManifestResourceStream(assembly.GetName().Name + ".equivalence.xml");
-            var reader = System.Xml.XmlReader.Create(stream);
 
             try
             {
@@ -48,7 +46,10 @@ namespace CrashTest.Net.Sandbox
                 // existing file is never overwritten.
                 if (!System.IO.File.Exists(EquivalenceClass<T>.FileName))
                 {
-                    doc.Load(reader);
+                    using (var stream = assembly.GetManifestResourceStream(assembly.GetName().Name + ".equivalence.xml"))
+                    using (var reader = System.Xml.XmlReader.Create(stream))
+                        doc.Load(reader);
+                    System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(EquivalenceClass<T>.FileName));
                     doc.Save(EquivalenceClass<T>.FileName);
                 }
 
@@ -117,8 +118,9 @@ namespace CrashTest.Net.Sandbox
                                     ec.Values.Add(value);
                                 }
                             }
-                            catch (Exception)
+                            catch (Exception ex)
                             {
+                                Logger.Error((ex.InnerException ?? ex).Message);
                             }
                         }
 

@@ -67,9 +67,9 @@ namespace CrashTest.Net.Sandbox
                 var list = new List<Type>();
                 foreach (var a in t.GetGenericArguments())
                 {
-                    // Without a parameter type, open arguments are closed with object and
-                    // already-bound ones kept.
-                    if (genericParameterType == null)
+                    // Already-bound arguments are kept; without a parameter type, open ones are
+                    // closed with object.
+                    if (genericParameterType == null || !a.IsGenericParameter)
                     {
                         if (a.IsGenericParameter)
                         {

@@ -584,6 +584,9 @@ namespace CrashTest.Net.Sandbox
                                 invokeTime.AsyncWaitHandle.WaitOne(ConstructorTimeout, false);
                             if (!executedInTime)
                             {
+                                // The timed-out call keeps running on the old instance, so the
+                                // next combinations get a fresh one.
+                                myInstance = GetObjectCopy(instance);
                                 throw new TimeoutException(
                                     "Die Ausführung der Methode dauerte länger als "
                                     + ConstructorTimeout + " ms.");
@@ -670,8 +673,8 @@ namespace CrashTest.Net.Sandbox
             {
                 declaringType = testObject.ConstructorInfo.DeclaringType;
                 // The checks run in order, so a non-public sealed type is reported as Private, not
-                // Final.
-                if (declaringType.IsNotPublic)
+                // Final; nested types are non-public through their own flags.
+                if (declaringType.IsNotPublic || declaringType.IsNestedPrivate || declaringType.IsNestedAssembly)
                 {
                     tr.Access = AccessModifier.PRIVATE;
                 }
@@ -685,7 +688,7 @@ namespace CrashTest.Net.Sandbox
                 }
                 else
                 {
-                    tr.Access = AccessModifier.PUBLIC | AccessModifier.PROTECTED | AccessModifier.PRIVATE;
+                    tr.Access = AccessModifier.PUBLIC;
                 }
             }
             else if (tr.IsMethodResult)
@@ -701,7 +704,7 @@ namespace CrashTest.Net.Sandbox
                 }
                 else
                 {
-                    tr.Access = AccessModifier.PUBLIC | AccessModifier.PROTECTED | AccessModifier.PRIVATE;
+                    tr.Access = AccessModifier.PUBLIC;
                 }
 
                 if (method.IsVirtual)

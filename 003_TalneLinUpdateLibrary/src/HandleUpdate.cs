@@ -45,9 +45,8 @@ namespace TalneLin.UpdateLibrary
 					ProcessStartInfo start_info = new ProcessStartInfo();
 					start_info.WorkingDirectory = Environment.CurrentDirectory;
 					start_info.FileName = updater_path;
-					// Arguments are joined unquoted, so a url containing spaces splits into
-					// several.
-					start_info.Arguments = url + " " + entry_assembly.GetName().Name;
+					// Each argument is quoted, so a url or name containing spaces arrives whole.
+					start_info.Arguments = "\"" + url + "\" \"" + entry_assembly.GetName().Name + "\"";
 					// The "runas" verb needs UseShellExecute, which defaults to true on .NET
 					// Framework; it raises the elevation prompt, and declining it throws the
 					// Win32Exception swallowed below.

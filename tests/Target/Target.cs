@@ -21,6 +21,13 @@ namespace Target
         {
         }
 
+        // Writes more than a pipe holds.
+        public void Chatter(bool loud)
+        {
+            if (loud)
+                Console.Write(new string('x', 1 << 17));
+        }
+
         // ArgumentNullException for null, a type that does not count by default.
         public void Check(string text)
         {

@@ -24,24 +24,29 @@ namespace CrashTest.Net.Utils
             Assembly assembly = null;
 
             // Every dll and exe below the folder of each loaded assembly is a candidate when its
-            // file name starts with the simple name, the part of args.Name before the first comma.
+            // file name starts with the simple name, the part of args.Name before the first comma
+            // (all of it when there is none).
             var loadedFiles = from path in loadedAssemblies.OfType<string>()
                               from file in
                                   Directory.GetFiles(Path.GetDirectoryName(path), "*.dll", SearchOption.AllDirectories)
                                   .Concat(Directory.GetFiles(Path.GetDirectoryName(path), "*.exe", SearchOption.AllDirectories))
                               select new { path, file } into a
-                              where Path.GetFileName(a.file).StartsWith(args.Name.Substring(0, args.Name.IndexOf(",")))
+                              where Path.GetFileName(a.file).StartsWith(args.Name.Split(',')[0])
                               select a.file;
 
             foreach (var f in loadedFiles)
             {
-                // Each candidate is loaded before its name is compared, so files that do not match
-                // also stay loaded in the domain.
-                assembly = Assembly.LoadFile(f);
-                // Only an exact full-name match counts, so version, culture and public key token
-                // must all agree.
-                if (assembly.FullName == args.Name)
-                    return assembly;
+                // The name is read before a candidate is loaded, so files that do not match stay
+                // unloaded and files that are no .NET assembly are passed over. Only an exact
+                // full-name match counts, so version, culture and public key token must all agree.
+                try
+                {
+                    if (AssemblyName.GetAssemblyName(f).FullName == args.Name)
+                        return Assembly.LoadFile(f);
+                }
+                catch (BadImageFormatException)
+                {
+                }
                     
             }
 
@@ -97,7 +102,7 @@ namespace CrashTest.Net.Utils
                         {
                             // When a substitute type is given, any constraint on a parameter leads
                             // to null, even a constraint the substitute would satisfy.
-                            var constraints = generictypeargument.GetGenericParameterConstraints();
+                            var constraints = generictypeargument.IsGenericParameter ? generictypeargument.GetGenericParameterConstraints() : Type.EmptyTypes;
                             var noconstraints = constraints.Count() == 0;
                             if (noconstraints)
                                 generictype.Add(genericParameterType);

@@ -51,6 +51,8 @@ namespace CrashTest.Net.Utils
             }
             public void AddFinalTestResult(TestResult testResult)
             {
+                // The test has ended, so a later crash of the worker is not filed against it.
+                currentPreliminaryTestResult = null;
                 SandboxInterface.AddFinalTestResult(testResult);
             }
 
@@ -70,7 +72,7 @@ namespace CrashTest.Net.Utils
                 AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(CurrentDomain_AssemblyResolve);
             }
 
-            private Assembly CurrentDomain_AssemblyResolve(Object sender, ResolveEventArgs args)
+            internal Assembly CurrentDomain_AssemblyResolve(Object sender, ResolveEventArgs args)
             {
                 // The handler is removed while it runs, so an assembly load inside the search
                 // cannot call it again recursively; finally adds it back.
@@ -90,7 +92,7 @@ namespace CrashTest.Net.Utils
                     AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(CurrentDomain_AssemblyResolve);
                 }
             }
-            private static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
+            internal static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
             {
                 Logger.LogForDebug(e.ExceptionObject.ToString());
             }
@@ -138,12 +140,14 @@ namespace CrashTest.Net.Utils
                     Test.Instance.TestProgress = 0;
             }
             var e = new EventArguments(Test.Instance.TestProgress, testResult.MethodName, testResult.TypeName);
+            Test.Instance.OnReportProgress(null, e);
         }
         public SandBox GetSandBox(String sandboxGUID)
         {
             // An unknown GUID throws KeyNotFoundException, which reaches the worker through
             // remoting.
-            return sandBoxes[sandboxGUID];
+            lock (sandBoxes)
+                return sandBoxes[sandboxGUID];
 
 
 

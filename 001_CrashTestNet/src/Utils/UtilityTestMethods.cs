@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Runtime;
@@ -52,6 +53,8 @@ namespace CrashTest.Net.Utils
                 RedirectStandardOutput = true,
                 UseShellExecute = false
             });
+            // The output is read and dropped, so a worker that writes much never blocks on a full pipe.
+            process.BeginOutputReadLine();
             return process;
         }
 
@@ -89,6 +92,14 @@ namespace CrashTest.Net.Utils
                 }
                 sandbox.AddFinalTestResult(result);
             }
+
+            // The worker is gone: its sandbox, the handlers it added and the process are released.
+            lock (SandboxInterface.sandBoxes)
+                foreach (var entry in SandboxInterface.sandBoxes.Where(entry => entry.Value == sandbox).ToList())
+                    SandboxInterface.sandBoxes.Remove(entry.Key);
+            AppDomain.CurrentDomain.UnhandledException -= SandboxInterface.SandBox.CurrentDomain_UnhandledException;
+            AppDomain.CurrentDomain.AssemblyResolve -= sandbox.CurrentDomain_AssemblyResolve;
+            process.Dispose();
         }
 
         /// <summary>
