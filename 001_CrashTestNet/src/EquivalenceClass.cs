@@ -58,14 +58,13 @@ namespace CrashTest.Net
             var assembly = Assembly.GetExecutingAssembly();
             // The embedded default file is only read when no per-user copy exists; after that the
             // file under local application data is always the one loaded.
-            var stream = assembly.GetManifestResourceStream(assembly.GetName().Name + ".equivalence.xml");
-            var reader = XmlReader.Create(stream);
-            
             try
             {
                 if (!File.Exists(FileName))
                 {
-                    xmlDocument.Load(reader);
+                    using (var stream = assembly.GetManifestResourceStream(assembly.GetName().Name + ".equivalence.xml"))
+                    using (var reader = XmlReader.Create(stream))
+                        xmlDocument.Load(reader);
 
                     Directory.CreateDirectory(Path.GetDirectoryName(EquivalenceClass<T>.FileName));
                     xmlDocument.Save(EquivalenceClass<T>.FileName);
@@ -81,11 +80,6 @@ namespace CrashTest.Net
                 // A missing or unreadable file yields an empty list instead of throwing, so
                 // callers must handle having no classes at all.
                 return new List<IEquivalenceClass>();
-            }
-            finally
-            {
-                reader.Close();
-                stream.Close();
             }
 
             try

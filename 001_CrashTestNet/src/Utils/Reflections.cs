@@ -21,8 +21,6 @@ namespace CrashTest.Net.Utils
         public static Assembly CurrentDomain_AssemblyResolve(System.Collections.Specialized.StringCollection loadedAssemblies, ResolveEventArgs args)
         {
 
-            Assembly assembly = null;
-
             // Every dll and exe below the folder of each loaded assembly is a candidate when its
             // file name starts with the simple name, the part of args.Name before the first comma
             // (all of it when there is none).
