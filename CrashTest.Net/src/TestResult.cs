@@ -1,136 +1,158 @@
 using System;
-using System.Diagnostics;
 using System.Reflection;
+using System.Drawing;
+using System.Reflection.Emit;
 
 namespace CrashTest.Net
 {
     /// <summary>
-    /// Tree node that shows one test result's failure text and source location in the result tree.
+    /// Das Ergebnis des Tests für eine spezifische Methode. Das TestResult-Objekt wird mitsamt des durch die Methode
+    /// verursachten Fehlers/Ausnahmen als Test-Ergebnis angehangen
     /// </summary>
-    class TestResultNodeOld : Aga.Controls.Tree.Node
-    {
-        //Fields
-        public TestResult underlayingResultObject;
-
-        //Constructors
-        public TestResultNodeOld()
-        {
-            ParameterString = string.Empty;
-            UsedParametersAsString = string.Empty;
-        }
-        public TestResultNodeOld(TestResult result) : this()
-        {
-            if (result == null)
-                return;
-
-            UnderlayingResultObject = result;
-        }
-
-        //Properties
-        public string ParameterString { get; private set; }
-        public string UsedParametersAsString { get; private set; }
-        public TestResult UnderlayingResultObject
-        {
-            get { return underlayingResultObject; }
-            set { underlayingResultObject = value; }
-        }
-        public string Source
-        {
-            get
-            {
-                if (UnderlayingResultObject == null)
-                    return string.Empty;
-
-                if (!UnderlayingResultObject.HasException && !UnderlayingResultObject.HasConstructorException)
-                    return string.Empty;
-
-                // Prefers the method exception; the constructor exception is used only when no
-                // method exception was stored.
-                var stacktrace = new StackTrace(UnderlayingResultObject.Exception == null ?
-                    UnderlayingResultObject.ConstructorException : UnderlayingResultObject.Exception, true);
-                // The first frame is the deepest call recorded for the exception, so it points
-                // where the failure was thrown.
-                var stackframe = stacktrace.GetFrame(0);
-                // Without debug symbols the frame carries no file name, so a fixed hint is shown
-                // instead of a location.
-                if (stackframe == null || string.IsNullOrEmpty(stackframe.GetFileName()))
-                    return @"Keine Debug-Informationen vorhanden";
-
-                return stackframe.GetFileName() + " (" + stackframe.GetFileLineNumber() + ")";
-            }
-        }
-        public string ExceptionText
-        {
-            get
-            {
-                if (UnderlayingResultObject == null)
-                    return string.Empty;
-                
-                // When HasException is false this reads ConstructorException; a result that has
-                // neither exception gives an empty text.
-                var s = UnderlayingResultObject.HasException ?
-                    UnderlayingResultObject.Exception.Message : UnderlayingResultObject.ConstructorException?.Message ?? string.Empty;
-                // Newlines are flattened so the message stays on one row of the tree.
-                return s.Replace("\n", " ");
-            }
-        }
-    }
-
     [Serializable]
-    class TestResultOld
+    public class TestResult
     {
-        //Fields
-        private Exception exception;
-        private Exception ctorException;
-        private MethodBase method;
-        
-        //Constructors
-        private TestResultOld()
-        {
-            HasConstructorException = false;
-        }
-        public TestResultOld(TestObject testObject) : this()
-        {
-            UnderlayingTestObject = testObject;
-        }
 
-        //Properties
-        public bool HasException { get; private set; }
+        /// <summary>
+        /// Wird die in der Sandbox aufgetretene Exception, oder null, zurückgeben
+        /// </summary>
+        System.Exception exception;
+        /// <summary>
+        /// Set only through the Exception setter, so it stays true exactly while a non-null
+        /// exception is stored.
+        /// </summary>
+        public Boolean HasException { get; private set; }
         public Exception Exception
         {
             get { return exception; }
-            set
-            {
-                exception = value;
-                HasException = exception != null;
-            }
+            set { exception = value; HasException= (exception != null); }
         }
-        /// <summary>
-        /// Publicly settable, so it can be true while ConstructorException is still null.
-        /// </summary>
-        public bool HasConstructorException { get; set; }
+
+        System.Exception ctorException;
+        public Boolean HasConstructorException { get; set; }
         public Exception ConstructorException
         {
             get { return ctorException; }
-            set
-            {
-                ctorException = value;
-                // Set to true even when null is assigned, unlike Exception, which tracks null.
-                HasConstructorException = true;
-            }
+            // Unlike Exception, assigning null here still marks a constructor failure, so
+            // HasConstructorException can be true with a null ConstructorException.
+            set { ctorException = value; HasConstructorException = true; }
         }
-        public object[] UsedParameters { get; set; }
-        public MethodBase Method
+
+        /// <summary>
+        /// Gibt die verwendeten Parameter als STRING zurück.
+        /// </summary>
+        public string UsedParameters { get; set; }
+        public AccessModifier Access { get; set; }
+        public string MethodName { get; set; }
+        public Image Image
         {
-            get { return method; }
-            set
-            {
-                method = value;
-                // Assigning the method refreshes ParameterString, so the two never disagree.
-                ParameterString = Test.GetParameters(value);
+            get {
+                // Constructor results show the declaring type's icon, method results the method
+                // icon, both chosen by Access.
+                if (!this.IsConstructorResult)
+                    return Test.GetMethodImage(this.Access);
+                else
+                    return Test.GetTypeImage(this.Access);
+
+
             }
         }
-        public TestObject UnderlayingTestObject { get; private set; }
-        public string ParameterString { get; private set; }
+
+        public bool IsConstructorResult { get; set; }
+
+        public bool IsMethodResult { get; set; }
+
+
+        /// <summary>
+        /// The parameterless constructor is private but still present, so the serializer and the
+        /// null-argument path share one starting state.
+        /// </summary>
+        private TestResult() {
+            HasConstructorException = false;
+        }
+        public TestResult(TestObject testObject)
+            : this()
+        {
+
+            // A null test object yields an empty result; TestInSandbox relies on this when a
+            // worker crashes before reporting any test.
+            if (testObject == null)
+                return;
+
+            IsConstructorResult = testObject.IsConstructor;
+            IsMethodResult = testObject.IsMethod;
+            Type targetType = null;
+
+            if (IsConstructorResult)
+            {
+                targetType = testObject.ConstructorInfo.DeclaringType;
+                // The checks run in order and the first match wins, so a non-public sealed type is
+                // reported as PRIVATE and never as SEALED; nested types are non-public through
+                // their own flags.
+                if (targetType.IsNotPublic || targetType.IsNestedPrivate || targetType.IsNestedAssembly)
+                {
+                    Access = AccessModifier.PRIVATE;
+                }
+                else if (targetType.IsNestedFamily)
+                {
+                    Access = AccessModifier.PROTECTED;
+                }
+                else if (targetType.IsSealed)
+                {
+                    Access = AccessModifier.SEALED;
+                }
+                else
+                {
+                    Access = AccessModifier.PUBLIC;
+                }
+            }
+            else if (IsMethodResult)
+            {
+                var method = testObject.MethodInfo;
+                if (method.IsPrivate)
+                {
+                    Access = AccessModifier.PRIVATE;
+                }
+                else if (method.IsFamily)
+                {
+                    Access = AccessModifier.PROTECTED;
+                }
+                else
+                {
+                    Access = AccessModifier.PUBLIC;
+                }
+
+                // VIRTUAL is ORed onto the visibility flag, so a public virtual method holds
+                // PUBLIC | VIRTUAL (16 | 1 = 17).
+                if (method.IsVirtual)
+                {
+                    Access |= AccessModifier.VIRTUAL;
+                }
+            }
+
+            if (testObject.AssemblyObject != null)
+                AssemblyName = testObject.AssemblyObject.Assembly.GetName().Name;
+            if (testObject.TypeObject != null)
+                TypeName = testObject.TypeObject.Type.Name;
+        }
+        #region Properties
+
+
+        public string AssemblyName { get; set; }
+
+        public string TypeName { get; set; }
+
+
+        /// <summary>
+        /// The setter is private and no code in this class assigns it, so it stays null after
+        /// construction.
+        /// </summary>
+        public String ParameterString { get; private set; }
+
+
+
+
+
+        #endregion
     }
 }
