@@ -29,7 +29,7 @@ namespace CrashTest.Net
         /// true, wenn der Nutzer bestätigt hat, dass die ausgewählten Methoden wirklich
         /// ausgeführt werden
         /// </summary>
-        public bool HasUnderstoddCrashTestWorkflow
+        public bool HasUnderstoodCrashTestWorkflow
         {
             get { return chk_understood.Checked; }
         }

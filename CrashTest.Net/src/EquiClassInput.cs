@@ -182,8 +182,8 @@ namespace CrashTest.Net
         /// </summary>
         private static void ShowMessageBox(string keyWord)
         {
-            string title = Properties.Resources.ResourceManager.GetString(keyWord);
-            MessageBox.Show(title, "CrashTest.Net");
+            string message = Properties.Resources.ResourceManager.GetString(keyWord);
+            MessageBox.Show(message, "CrashTest.Net");
         }
     }
 }

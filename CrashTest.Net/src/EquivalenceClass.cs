@@ -99,7 +99,7 @@ namespace CrashTest.Net
                         
                         var equivalenceClass = (IEquivalenceClass)Activator.CreateInstance(ec);
                         
-                        var methodInfo = (MethodInfo)null;
+                        MethodInfo methodInfo = null;
 
                         // The first public Parse taking one argument is used, so for a type with
                         // several such overloads the chosen one depends on reflection order.

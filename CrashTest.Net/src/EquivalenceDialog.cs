@@ -20,22 +20,18 @@ namespace CrashTest.Net
 
         void lv_class_SelectedIndexChanged(object sender, EventArgs e)
         {
-            Test test = Test.Instance;
             // Cleared also when no class is selected, so no value of another class stays listed.
             lv_classvalues.Items.Clear();
             if (lv_class.SelectedItems.Count > 0)
             {
-                var text = lv_class.SelectedItems[0].Text;
-                Type generic = typeof(EquivalenceClass<>).MakeGenericType(new Type[] { Type.GetType(text) ?? typeof(object) });
-                Type genericPredicate = typeof(Predicate<>).MakeGenericType(new Type[] { generic });
                 // The lookup compares the list text with Type.FullName, so the text added in the
                 // constructor must equal the type's full name; the "Default" class has no type.
-                var tmp = test.Data.EquivalenceClasses.Find(equi => equi.Type?.FullName == lv_class.SelectedItems[0].Text);
-                if (tmp != null)
+                var equivalenceClass = test.Data.EquivalenceClasses.Find(equi => equi.Type?.FullName == lv_class.SelectedItems[0].Text);
+                if (equivalenceClass != null)
                 {
-                    foreach (var z in tmp.Values)
+                    foreach (var value in equivalenceClass.Values)
                     {
-                        var lvi = new ListViewItem(z.ToString());
+                        var lvi = new ListViewItem(value.ToString());
                         // Values shown as "null" or "new" are drawn in blue to set them apart from
                         // literal values.
                         if (lvi.Text == "null" || lvi.Text == "new")
@@ -64,20 +60,20 @@ namespace CrashTest.Net
 			{
                 // The input form is created and its Value read through reflection because its
                 // element type is only known at run time.
-                Form eq = (Form)Activator.CreateInstance(generic);
-				if(eq.ShowDialog() == DialogResult.OK)
+                Form input = (Form)Activator.CreateInstance(generic);
+				if(input.ShowDialog() == DialogResult.OK)
 				{
-                    Type resultE = eq.GetType();
-                    var result = resultE.GetProperty("Value").GetValue(eq, null);
-                    var z = test.Data.EquivalenceClasses.Find(equi => equi.Type?.FullName == lv_class.SelectedItems[0].Text);
-                    if (z != null)
+                    Type inputType = input.GetType();
+                    var result = inputType.GetProperty("Value").GetValue(input, null);
+                    var equivalenceClass = test.Data.EquivalenceClasses.Find(equi => equi.Type?.FullName == lv_class.SelectedItems[0].Text);
+                    if (equivalenceClass != null)
                     {
                         // The null option is kept as the class's null flag, not as a value.
-                        if ((bool)resultE.GetProperty("IsNull").GetValue(eq, null))
-                            z.HasNull = true;
+                        if ((bool)inputType.GetProperty("IsNull").GetValue(input, null))
+                            equivalenceClass.HasNull = true;
                         else
-                            z.Values.Add(result);
-                        z.Sort();
+                            equivalenceClass.Values.Add(result);
+                        equivalenceClass.Sort();
                     }
                     // Each change is saved at once, then the value list is rebuilt by re-running
                     // the selection handler, which ignores its arguments.
@@ -112,15 +108,15 @@ namespace CrashTest.Net
                 return;
             }
 
-            var z = test.Data.EquivalenceClasses.Find(equi => equi.Type?.FullName == lv_class.SelectedItems[0].Text);
-            if (z != null)
+            var equivalenceClass = test.Data.EquivalenceClasses.Find(equi => equi.Type?.FullName == lv_class.SelectedItems[0].Text);
+            if (equivalenceClass != null)
             {
                 foreach (ListViewItem lvi in lv_classvalues.SelectedItems)
                 {
                     // The value is found by the text it is listed with, so types that do not convert
                     // from a string are removed as well.
-                    object result = z.Values.Cast<object>().FirstOrDefault(value => value.ToString() == lvi.Text);
-                    z.Values.Remove(result);
+                    object result = equivalenceClass.Values.Cast<object>().FirstOrDefault(value => value.ToString() == lvi.Text);
+                    equivalenceClass.Values.Remove(result);
                 }
             }
             EquivalenceClass<object>.SaveEquivalenceClasses(test.Data.EquivalenceClasses);

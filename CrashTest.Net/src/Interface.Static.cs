@@ -21,8 +21,8 @@ namespace CrashTest.Net
         {
             var test = Test.Instance;
             // These are static settings, so they affect every test and not just this call.
-            CrashTest.Net.Test.EquivalenceClassSize = numberofObjectsPerEquivalenceClass;
-            CrashTest.Net.Test.EquivalenceClassObjects = equivalenceObjects;
+            Test.EquivalenceClassSize = numberofObjectsPerEquivalenceClass;
+            Test.EquivalenceClassObjects = equivalenceObjects;
             test.SynchronizationContext = synchronizationContext;
            return test.StartTest(startThread);
 
@@ -36,8 +36,7 @@ namespace CrashTest.Net
         public static IEnumerable<Boolean> GenerateMyersDiff(String direction, String string1, String string2)
         {
             // A null string or a null direction produces an empty sequence and no error.
-            bool markupResult = (string1 == null) || (string2 == null);
-            if (markupResult || direction == null)
+            if (string1 == null || string2 == null || direction == null)
                 yield break;
 
             // The comparison ignores case, and the smaller string is always passed first, so

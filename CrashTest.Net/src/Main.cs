@@ -158,7 +158,7 @@ namespace CrashTest.Net
                     // If the terms are not accepted, the application exits, and the return skips
                     // both saving the flag and SetLanguage, so the dialog appears again on the
                     // next start.
-                    if (!agb.HasRead || !agb.HasUnderstoddCrashTestWorkflow)
+                    if (!agb.HasRead || !agb.HasUnderstoodCrashTestWorkflow)
                     {
                         Application.Exit();
                         return;

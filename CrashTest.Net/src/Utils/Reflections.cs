@@ -101,8 +101,7 @@ namespace CrashTest.Net.Utils
                             // When a substitute type is given, any constraint on a parameter leads
                             // to null, even a constraint the substitute would satisfy.
                             var constraints = generictypeargument.IsGenericParameter ? generictypeargument.GetGenericParameterConstraints() : Type.EmptyTypes;
-                            var noconstraints = constraints.Count() == 0;
-                            if (noconstraints)
+                            if (constraints.Count() == 0)
                                 generictype.Add(genericParameterType);
                             else
                             {

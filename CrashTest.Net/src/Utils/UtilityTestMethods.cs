@@ -31,8 +31,7 @@ namespace CrashTest.Net.Utils
         static Process CreateSandboxProcess(TestObject typeObject, StringCollection loadedAssemblies, out SandboxInterface.SandBox usedSandBox)
         {
             //Erzeugt eine GUID, welche die Sandbox bezeichnet.
-            Guid sandboxGUID = Guid.NewGuid();
-            String sandboxGUIDAsString = sandboxGUID.ToString();
+            String sandboxGUIDAsString = Guid.NewGuid().ToString();
            SandboxInterface.SandBox sandbox = new SandboxInterface.SandBox(typeObject, loadedAssemblies);
             usedSandBox = sandbox;
             // Registration has to happen before the process starts, since the worker asks for this
@@ -62,10 +61,10 @@ namespace CrashTest.Net.Utils
         /// Testet den angegebenen Typ in einem eigenen Sandbox-Prozess und wartet auf dessen Ende.
         /// Endet der Prozess mit einem Fehlercode, wird das zuletzt begonnene Testergebnis als fehlgeschlagen abgelegt.
         /// </summary>
-        public static void TestInSandbox(TestObject typeObject, StringCollection LoadedAssemblies)
+        public static void TestInSandbox(TestObject typeObject, StringCollection loadedAssemblies)
         {
             SandboxInterface.SandBox sandbox = null;
-            Process process = CreateSandboxProcess(typeObject, LoadedAssemblies, out sandbox);
+            Process process = CreateSandboxProcess(typeObject, loadedAssemblies, out sandbox);
             while (!process.HasExited)
             {
                 // Polls every 100 ms until the worker ends; there is no timeout.
