@@ -85,8 +85,7 @@ namespace CrashTest.Net.Sandbox
                         // Any constraint on an argument makes the type unsupported, since one
                         // supplied type cannot be assumed to satisfy them.
                         Type[] constraints = a.GetGenericParameterConstraints();
-                        bool empty = constraints.Count() == 0;
-                        if (empty)
+                        if (constraints.Count() == 0)
                         {
                             list.Add(genericParameterType);
                         }
@@ -142,7 +141,7 @@ namespace CrashTest.Net.Sandbox
                 where t.IsClass == true
                 where t.IsAbstract == false
                 orderby t.Name
-                select t as Type;
+                select t;
 
             foreach (var t in list)
             {
@@ -229,15 +228,14 @@ namespace CrashTest.Net.Sandbox
                 }
                 // Each element is one candidate argument set; the first that constructs without
                 // throwing wins.
-                var listOfParameter = UtilityTestMethods.BuildParamArray(ctor.GetParameters());
-                foreach (var parameter in listOfParameter)
+                foreach (var arguments in UtilityTestMethods.BuildParamArray(ctor.GetParameters()))
                 {
                     try
                     {
-                        instance = (instance ?? ctor.Invoke(parameter));
+                        instance = (instance ?? ctor.Invoke(arguments));
                         // Only reached if Invoke returned null, retrying through Activator with
                         // the same arguments.
-                        instance = (instance ?? Activator.CreateInstance(ctor.DeclaringType, parameter));
+                        instance = (instance ?? Activator.CreateInstance(ctor.DeclaringType, arguments));
                         if (instance != null) return instance;
                     }
                     catch (Exception)

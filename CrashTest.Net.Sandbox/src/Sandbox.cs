@@ -78,7 +78,7 @@ namespace CrashTest.Net.Sandbox
             // fails.
             UtilityTestMethods.TestConstructors(typeObject.Constructors, sb);
 
-            // Step 1: Create type by instance (inner types from enumerator are returned as MakeGenericType(s))
+            // Create type by instance (inner types from enumerator are returned as MakeGenericType(s))
             Object instance = null;
             try
             {
@@ -95,7 +95,7 @@ namespace CrashTest.Net.Sandbox
                 instance = typeObject.Type;
             }
 
-            //Step 2: Test all methods inside this class
+            // Test all methods inside this class
             if (instance == null) return;
             UtilityTestMethods.TestMethods(instance, typeObject.Methods, sb);
         }
@@ -129,7 +129,7 @@ namespace CrashTest.Net.Sandbox
             }
             catch (Exception e)
             {
-                Logger.Error(e.Message.ToString());
+                Logger.Error(e.Message);
             }
         }
     }

@@ -98,10 +98,10 @@ namespace CrashTest.Net.Sandbox
                     // default values. The first equivalence class matching the element type adds
                     // one more array holding all of its values.
                     parameterPermutationList.Add(null);
-                    Array _t = Array.CreateInstance(elementType, 0);
-                    parameterPermutationList.Add(_t);
-                    _t = Array.CreateInstance(elementType, 1);
-                    parameterPermutationList.Add(_t);
+                    Array array = Array.CreateInstance(elementType, 0);
+                    parameterPermutationList.Add(array);
+                    array = Array.CreateInstance(elementType, 1);
+                    parameterPermutationList.Add(array);
                     // listType is built but not used further here.
                     IList listType =
                         (IList)
@@ -138,13 +138,13 @@ namespace CrashTest.Net.Sandbox
                 }
                 else if (parameterType.IsInterface || parameterType.IsAbstract)
                 {
-                    Assembly ass = parameterType.Assembly;
+                    Assembly assembly = parameterType.Assembly;
                     // Candidates for an interface or abstract parameter are instances of concrete
                     // classes from the same assembly as that parameter type. A type whose assembly
                     // has no implementation gets null as its only candidate.
-                    IEnumerable<Type> publicTypes =
-                        ass.GetTypes().Where(t => t != null && t.IsClass && !t.IsAbstract);
-                    foreach (Type st in publicTypes)
+                    IEnumerable<Type> concreteClasses =
+                        assembly.GetTypes().Where(t => t != null && t.IsClass && !t.IsAbstract);
+                    foreach (Type st in concreteClasses)
                     {
                         Type implementingType = st;
                         if (parameterType.IsGenericType && implementingType.IsGenericType)
@@ -213,10 +213,10 @@ namespace CrashTest.Net.Sandbox
                         // A class is skipped unless it has a public constructor that takes neither
                         // the parameter type itself nor a pointer. This avoids recursive
                         // construction and arguments that cannot be built.
-                        ConstructorInfo[] some =
+                        ConstructorInfo[] usableConstructors =
                             ctorList.Where(c => !c.GetParameters().Any(p => p.ParameterType == parameterType || p.ParameterType.IsPointer)).ToArray();
 
-                        if (some.Count() == 0)
+                        if (usableConstructors.Count() == 0)
                         {
                             continue;
                         }
@@ -278,8 +278,7 @@ namespace CrashTest.Net.Sandbox
                     if (parameterPermutationList.Count == 0)
                     {
                         parameterPermutationList.Add(null);
-                        object possibleValue = null;
-                        possibleValue = Reflections.CreateInstance(parameterType);
+                        object possibleValue = Reflections.CreateInstance(parameterType);
                         if (possibleValue != null)
                         {
                             parameterPermutationList.Add(possibleValue);
@@ -390,7 +389,6 @@ namespace CrashTest.Net.Sandbox
                 if (paramArray.Count > 0)
                 {
                     var parametersWhichCouldBeNull = new List<int>();
-                    int combinations = paramArray.Count();
 
                     foreach (object[] parameters in paramArray)
                     {
@@ -420,8 +418,8 @@ namespace CrashTest.Net.Sandbox
                             // The invocation runs through the delegate's asynchronous BeginInvoke
                             // so the wait can be bounded. On timeout the call keeps running in the
                             // background; only the result records the TimeoutException.
-                            IAsyncResult invokeTime = del.BeginInvoke(parameters, null, null);
-                            bool executedInTime = invokeTime.AsyncWaitHandle.WaitOne(ConstructorTimeout, false);
+                            IAsyncResult asyncResult = del.BeginInvoke(parameters, null, null);
+                            bool executedInTime = asyncResult.AsyncWaitHandle.WaitOne(ConstructorTimeout, false);
                             if (!executedInTime)
                             {
                                 throw new TimeoutException(
@@ -429,8 +427,8 @@ namespace CrashTest.Net.Sandbox
                                     + ConstructorTimeout + " ms.");
                             }
 
-                            var del1 = del.EndInvoke(invokeTime);
-                            createdInstance = createdInstance ?? del1;
+                            var constructed = del.EndInvoke(asyncResult);
+                            createdInstance = createdInstance ?? constructed;
                         }
                         catch (Exception ex)
                         {
@@ -483,8 +481,8 @@ namespace CrashTest.Net.Sandbox
 
                     var del = new ConstructorDelegate(cInfo.Invoke);
                     const int ConstructorTimeout = 5000;
-                    IAsyncResult invokeTime = del.BeginInvoke(null, null, null);
-                    bool executedInTime = invokeTime.AsyncWaitHandle.WaitOne(ConstructorTimeout, false);
+                    IAsyncResult asyncResult = del.BeginInvoke(null, null, null);
+                    bool executedInTime = asyncResult.AsyncWaitHandle.WaitOne(ConstructorTimeout, false);
                     if (!executedInTime)
                     {
                         throw new TimeoutException(
@@ -492,8 +490,8 @@ namespace CrashTest.Net.Sandbox
                             + ConstructorTimeout + " ms.");
                     }
 
-                    var del1 = del.EndInvoke(invokeTime);
-                    createdInstance = createdInstance ?? del1;
+                    var constructed = del.EndInvoke(asyncResult);
+                    createdInstance = createdInstance ?? constructed;
                 }
                 catch (MemberAccessException)
                 {
@@ -517,8 +515,7 @@ namespace CrashTest.Net.Sandbox
         /// </summary>
         public static object GetObjectCopy(object original)
         {
-            object obj = Reflections.CreateInstance(original.GetType());
-            return Convert.ChangeType(obj, original.GetType());
+            return Convert.ChangeType(Reflections.CreateInstance(original.GetType()), original.GetType());
         }
 
         /// <summary>
@@ -555,7 +552,6 @@ namespace CrashTest.Net.Sandbox
                 if (paramArray.Count > 0)
                 {
                     var parametersWhichCouldBeNull = new List<int>();
-                    int combinations = paramArray.Count();
                     foreach (object[] parameters in paramArray)
                     {
                         var del = new MethodDelegate(method.Invoke);
@@ -577,11 +573,11 @@ namespace CrashTest.Net.Sandbox
                                 return;
                             }
 
-                            const int ConstructorTimeout = 5000;
-                            IAsyncResult invokeTime =
+                            const int MethodTimeout = 5000;
+                            IAsyncResult asyncResult =
                                 del.BeginInvoke(myInstance, parameters, null, null);
                             bool executedInTime =
-                                invokeTime.AsyncWaitHandle.WaitOne(ConstructorTimeout, false);
+                                asyncResult.AsyncWaitHandle.WaitOne(MethodTimeout, false);
                             if (!executedInTime)
                             {
                                 // The timed-out call keeps running on the old instance, so the
@@ -589,10 +585,10 @@ namespace CrashTest.Net.Sandbox
                                 myInstance = GetObjectCopy(instance);
                                 throw new TimeoutException(
                                     "Die Ausführung der Methode dauerte länger als "
-                                    + ConstructorTimeout + " ms.");
+                                    + MethodTimeout + " ms.");
                             }
 
-                            del.EndInvoke(invokeTime);
+                            del.EndInvoke(asyncResult);
                         }
                         catch (Exception ex)
                         {
@@ -635,19 +631,19 @@ namespace CrashTest.Net.Sandbox
                     }
 
                     var del = new MethodDelegate(method.Invoke);
-                    const int ConstructorTimeout = 5000;
+                    const int MethodTimeout = 5000;
                     // The empty candidate list is passed as the argument array. For a method with
                     // no parameters this is an empty array, which matches.
-                    IAsyncResult invokeTime = del.BeginInvoke(myInstance, paramArray.ToArray(), null, null);
-                    bool executedInTime = invokeTime.AsyncWaitHandle.WaitOne(ConstructorTimeout, false);
+                    IAsyncResult asyncResult = del.BeginInvoke(myInstance, paramArray.ToArray(), null, null);
+                    bool executedInTime = asyncResult.AsyncWaitHandle.WaitOne(MethodTimeout, false);
                     if (!executedInTime)
                     {
                         throw new TimeoutException(
                             "Die Ausführung der Methode dauerte länger als "
-                            + ConstructorTimeout + " ms.");
+                            + MethodTimeout + " ms.");
                     }
 
-                    del.EndInvoke(invokeTime);
+                    del.EndInvoke(asyncResult);
                 }
                 catch (Exception ex)
                 {
@@ -673,7 +669,7 @@ namespace CrashTest.Net.Sandbox
             {
                 declaringType = testObject.ConstructorInfo.DeclaringType;
                 // The checks run in order, so a non-public sealed type is reported as Private, not
-                // Final; nested types are non-public through their own flags.
+                // Sealed; nested types are non-public through their own flags.
                 if (declaringType.IsNotPublic || declaringType.IsNestedPrivate || declaringType.IsNestedAssembly)
                 {
                     tr.Access = AccessModifier.PRIVATE;

@@ -15,9 +15,8 @@ namespace TalneLin.UpdateLibrary
 			Assembly entry_assembly = Assembly.GetEntryAssembly();
 
 			Assembly executing_assembly = Assembly.GetExecutingAssembly();
-			string[] resource_names = executing_assembly.GetManifestResourceNames();
 
-			foreach (string resource_name in resource_names)
+			foreach (string resource_name in executing_assembly.GetManifestResourceNames())
 				if (resource_name.EndsWith(Path.GetFileName(updater_path)))
 				{
 					try
