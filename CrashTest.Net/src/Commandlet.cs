@@ -29,13 +29,12 @@ namespace CrashTest.Net
 
         public bool Execute(TaskLoggingHelper log, bool logVerbose, ReportExceptionAs reportExceptionAs, String crashTestNetProjectFile)
         {
-            string logFilePath;
             // The log file is moved to the local application data folder only when running under
             // MSBuild.
             if(log != null)
             {
                 var appData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                logFilePath = Path.Combine(appData, @"CrashTest.Net/Logs/log.html");
+                string logFilePath = Path.Combine(appData, @"CrashTest.Net/Logs/log.html");
 
                 AppDomain.CurrentDomain.SetData("LogFile", logFilePath);
             }

@@ -150,8 +150,7 @@ namespace CrashTest.Net
             ShowLog();
             try 
             { 
-                bool read = Properties.Settings.Default.agbsRead;
-                if (!read)
+                if (!Properties.Settings.Default.agbsRead)
                 {               
                     AGB agb = new AGB();
                     agb.ShowDialog(this);
@@ -395,9 +394,7 @@ namespace CrashTest.Net
             dialog.RestoreDirectory = true;
             if (dialog.ShowDialog() == DialogResult.OK)
             {
-                String selectedFile = dialog.FileName;
-
-                Test.Instance.Load(selectedFile);
+                Test.Instance.Load(dialog.FileName);
 
                 // The project is loaded even when the panel is closed, and only the refresh is
                 // skipped.
@@ -420,9 +417,7 @@ namespace CrashTest.Net
             dialog.RestoreDirectory = true;
             if (dialog.ShowDialog() == DialogResult.OK)
             {
-                String selectedFile = dialog.FileName;
-
-                Test.Instance.Save(selectedFile);
+                Test.Instance.Save(dialog.FileName);
             }
         }
         /// <summary>

@@ -100,7 +100,7 @@ namespace CrashTest.Net
         
 		public override bool Equals(object obj)
 		{
-			bool tef = true;
+			bool equal = true;
 
 			TestObject o = obj as TestObject;
 			// A non-TestObject argument is compared with an empty instance, so it equals only an
@@ -108,17 +108,17 @@ namespace CrashTest.Net
 			if (o == null)
 				o = new TestObject();
 
-			tef &= this.IsAssembly == o.IsAssembly;
-			tef &= this.Assembly == o.Assembly;
-			tef &= this.IsType == o.IsType;
-			tef &= this.Type == o.Type;
-			tef &= this.IsMethod == o.IsMethod;
-			tef &= this.MethodInfo == o.MethodInfo;
-			tef &= this.IsConstructor == o.IsConstructor;
-			tef &= this.ConstructorInfo == o.ConstructorInfo;
-			tef &= this.IsInTest == o.IsInTest;
-			tef &= this.OriginalType == o.OriginalType;
-			return tef;
+			equal &= this.IsAssembly == o.IsAssembly;
+			equal &= this.Assembly == o.Assembly;
+			equal &= this.IsType == o.IsType;
+			equal &= this.Type == o.Type;
+			equal &= this.IsMethod == o.IsMethod;
+			equal &= this.MethodInfo == o.MethodInfo;
+			equal &= this.IsConstructor == o.IsConstructor;
+			equal &= this.ConstructorInfo == o.ConstructorInfo;
+			equal &= this.IsInTest == o.IsInTest;
+			equal &= this.OriginalType == o.OriginalType;
+			return equal;
 		}
 
 		public override int GetHashCode()

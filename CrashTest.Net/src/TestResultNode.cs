@@ -96,7 +96,6 @@ namespace CrashTest.Net
                 {
                     string methodNoParamsAsString = this.UnderlayingResultObject.MethodName;
                     string typeAsString = this.UnderlayingResultObject.TypeName;
-                    string assemblyAsString = this.UnderlayingResultObject.AssemblyName;
 
                     string currentLine = string.Empty;
                     while ((currentLine = rd.ReadLine()) != null)
@@ -139,11 +138,9 @@ namespace CrashTest.Net
                 if (ex == null)
                     return string.Empty;
 
-                string s = ex.Message;
-
                 // Newlines are removed so the message fits in a single tree cell; a remaining "\r"
                 // is left as it is.
-                return s.Replace("\n", " ");
+                return ex.Message.Replace("\n", " ");
 
             }
         }
