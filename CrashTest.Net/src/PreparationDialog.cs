@@ -91,8 +91,7 @@ namespace CrashTest.Net
         {
             try
             {
-                System.Reflection.Assembly tmpAssembly = System.Reflection.Assembly.LoadFile(path);
-                test.RemoveAssembly(tmpAssembly);
+                test.RemoveAssembly(Assembly.LoadFile(path));
             }
             catch (Exception ex)
             {
@@ -496,7 +495,7 @@ namespace CrashTest.Net
             {
                 return;
             }
-            int progro = 0;
+            int typeIndex = 0;
             // Nodes added below go into the model stored in the field.
             tv_testobjects.Model = model;
 
@@ -529,7 +528,7 @@ namespace CrashTest.Net
                     model.Nodes.Add(tmpAssNode);
                     // The counter restarts for each assembly, because the percentage is relative
                     // to that assembly's type count.
-                    progro = 0;
+                    typeIndex = 0;
                     foreach (TestObject tmpTypeObj in tmpAssObj.Types)
                     {
                         tmpTypeNode = new TestObjectNode(tmpTypeObj);
@@ -537,7 +536,7 @@ namespace CrashTest.Net
                         // keeps it below 100 inside the loop. With 4 types it reports 0, 25, 50
                         // and 75. An assembly with no types never enters the loop, so Count is
                         // never zero here.
-                        bwork.ReportProgress(progro++ * 100 / tmpAssObj.Types.Count, tmpTypeObj);
+                        bwork.ReportProgress(typeIndex++ * 100 / tmpAssObj.Types.Count, tmpTypeObj);
                         try
                         {
                             // Cancellation is checked once per type. EndUpdate runs before
@@ -567,7 +566,6 @@ namespace CrashTest.Net
                             }
                             foreach (TestObject tmpMetObj in tmpTypeObj.Methods)
                             {
-                                tmpTMNode = null;
                                 tmpTMNode = new TestObjectNode(tmpMetObj);
                                 tmpTMNode.Image = Test.GetImage(tmpMetObj.MethodInfo);
                                 tmpTypeNode.Nodes.Add(tmpTMNode);
@@ -620,8 +618,7 @@ namespace CrashTest.Net
         {
 
             //Hält den Knopf am rechten Rand des Dialogs
-            Point btnsloc = this.btn_runTest.Location;
-            Point tmpLoc = new Point(btnsloc.X, this.btn_runTest.Location.Y);
+            Point tmpLoc = this.btn_runTest.Location;
             // The right edge stays 9 pixels inside the dialog. With Width 400 and a button width
             // of 75, X is 316. Setting Location runs this handler again, which computes the same
             // X.

@@ -377,7 +377,6 @@ namespace CrashTest.Net
         public void AddMethod(MethodInfo method)
         {
             Type type = method.DeclaringType;
-            Assembly assembly = type.Assembly;
 
             // A standalone assembly → type → method chain is built for just this one method. It is
             // appended as a separate assembly entry even if the assembly is already listed.
@@ -403,7 +402,6 @@ namespace CrashTest.Net
         public void AddConstructor(ConstructorInfo ctor)
         {
             Type type = ctor.DeclaringType;
-            Assembly assembly = type.Assembly;
 
             // Same single-member chain as AddMethod, but with one constructor under the type node.
             TestObject assemblyObject = new TestObject();
