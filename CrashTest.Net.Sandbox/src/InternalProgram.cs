@@ -53,10 +53,8 @@ namespace CrashTest.Net.Sandbox
 
         private static void StartIpcClient()
         {
-            String[] args;
-
             // Ipc parameters
-            args = ((String)AppDomain.CurrentDomain.GetData("ipcParams")).Split(new Char[] { ' ' });
+            String[] args = ((String)AppDomain.CurrentDomain.GetData("ipcParams")).Split(new Char[] { ' ' });
 
             IpcClient.Main(args);
         }
